@@ -1,6 +1,6 @@
 namespace BrabeTra.DataBase
 {
-    public class Tables
+    namespace Tables
     {
         /// <summary>
         /// Uses auto-properties and has no constructor, so instances are filled by object

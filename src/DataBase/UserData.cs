@@ -1,6 +1,6 @@
 namespace BrabeTra.DataBase
 {
-    public class UserData
+    namespace UserData
     {
         /// <summary>
         /// Holds the local profile. userID defaults to -1 when it is not supplied.

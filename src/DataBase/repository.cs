@@ -7,7 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Windows;
-using UserData;
+using BrabeTra.DataBase.UserData;
 
 namespace BrabeTra.DataBase
 {
@@ -1597,7 +1597,12 @@ namespace BrabeTra.DataBase
             return result;
         }
 
-        const string Api = "http://apppc.brabetra.example/Api2/Api.php?password=YOUR_API_PASSWORD";
+        readonly string Api = "http://apppc.brabetra.example/Api2/Api.php?password=YOUR_API_PASSWORD";
+        public repository() { }
+        public repository(string url, string user, string key)
+        {
+            Api = url + "/Api2/Api.php?user=" + Encode(user) + "&password=" + Encode(key);
+        }
 
         Functions fun = new Functions();
 

@@ -1,6 +1,8 @@
 using BrabeTra.DataBase;
 using BrabeTra.DataBase.Tables;
 using BrabeTra.DataBase.UserData;
+using dialog = BrabeTra.DataBase.UserData.dialog;
+using setting = BrabeTra.DataBase.UserData.setting;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -14,7 +14,7 @@ namespace BrabeTra.Ext_Class
     /// element in the constructor, adds it to the given parent, and keeps the references its click
     /// and hover handlers need later.
     /// </summary>
-    class Elements
+    namespace Elements
     {
         //============================= Dynamic WrapPanel_Selecteds ==============================
         //========================================================================================
