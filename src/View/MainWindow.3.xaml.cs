@@ -63,6 +63,31 @@ namespace BrabeTra.View
 
         List<users> users = new List<users>();
         BackgroundWorker worker;
+        #endregion
+
+        #region" Timer, tray icon and workers"
+        System.Windows.Threading.DispatcherTimer Timer;
+        System.Windows.Forms.NotifyIcon NotIco;
+        System.Text.RegularExpressions.Regex _regex;
+        BackgroundWorker worker2, worker3, worker4;
+        int countdown = 0, copy_timer = 0, Disconnect_coundown = 100, Diff_NewAdv = 0;
+        int new_adv = -1, new_adv2 = -1, rep_person = -1, rep_email = -1;
+        bool timer_zero = false, user_check = false, show_update = false, setting_changed = false, noti_clicked = false;
+        List<DataBase.Tables.dialog> dia_Start = new List<DataBase.Tables.dialog>(), dia_timer = new List<DataBase.Tables.dialog>();
+        List<notification> noti_Start = new List<notification>(), noti_timer = new List<notification>();
+        List<DataBase.Tables.setting> set = new List<DataBase.Tables.setting>(), set_checking = new List<DataBase.Tables.setting>();
+        string email_load = "", email_submit = "", email_timer = "", bug = "";
+        #endregion
+
+        #region" Your ads, search, favourites"
+        System.Collections.ObjectModel.ObservableCollection<adv> rel;
+        System.Collections.ObjectModel.ObservableCollection<important> imp;
+        List<adv> adv_items_your, adv_items_search;
+        List<string> jobs2, majors2;
+        string c_your = "", j_your = "", m_your = "", g_your = "", c_search = "", j_search = "", m_search = "", search_text = "";
+        int start_your = 0, start_search = 0, start_fav_adv = 0, start_fav_new = 0;
+        bool clicked_your = false;
+        Int16 status = 0;
         #endregion". define variable"
 
 

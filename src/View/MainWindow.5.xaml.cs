@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using BrabeTra.DataBase.Tables;
-using BrabeTra.DataBase.Repositories;
 using System.Reflection;
 using BrabeTra.Ext_Class;
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Net.NetworkInformation;
 using BrabeTra.DataBase.UserData;
+using setting = BrabeTra.DataBase.UserData.setting;
 using BrabeTra.DataBase.Tables;
 using BrabeTra.Ext_Class;
 using System.Windows.Controls;

@@ -5,20 +5,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using BrabeTra.DataBase.Connector;
 using System.ComponentModel;
 using BrabeTra.DataBase.Tables;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using WhoReadMyResume.AccessHandler;
 using System.Windows.Media.Animation;
 using Microsoft.Win32;
 using BrabeTra.DataBase.UserData;
-using BrabeTra.DataBase.Request;
-using BrabeTra.DataBase.Respose;
-using BrabeTra.DataBase.Models;
-using static BrabeTra.Repository.UserService;
-using BrabeTra.Util;
 
 namespace BrabeTra.View
 {

@@ -896,4 +896,17 @@ namespace BrabeTra.View
             bDisposed = true;
         }
     }
+    /// <summary>
+    /// A row of the picker's grid: one title, shown in the grid's one column (Name). Its text has
+    /// the form "{ Name = title }", which dgv_MouseLeftButtonUp reads the title back from.
+    /// f holds provinces, g jobs and h majors.
+    /// </summary>
+    public class f<T>
+    {
+        public T Name { get; private set; }
+        public f(T name) { Name = name; }
+        public override string ToString() { return "{ Name = " + Name + " }"; }
+    }
+    public class g<T> : f<T> { public g(T name) : base(name) { } }
+    public class h<T> : f<T> { public h(T name) : base(name) { } }
 }
