@@ -19,6 +19,38 @@ namespace BrabeTra.View {
 
     public partial class MainWindow : Window {
         /// <summary>
+        /// Builds the window and its own parts: the home tab's back entry (MainTab raises its first
+        /// SelectionChanged while InitializeComponent adds the tabs), the once-a-second timer, the
+        /// tray icon, the digits-only filter of NumUD_Set and the fades of the copy notices.
+        /// </summary>
+        public MainWindow() {
+            back_pages.Add(new Back(0, "", "", "", "", ""));
+            InitializeComponent();
+            Timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            Timer.Tick += Timer_Tick;
+            NotIco = new WinForms.NotifyIcon { Icon = BrabeTra.Properties.Resources.ic_launcher_m_WqD_icon, ContextMenuStrip = new WinForms.ContextMenuStrip() };
+            NotIco.Click += NotIco_Click;
+            NotIco.DoubleClick += NotIco_DoubleClick;
+            NotIco.ContextMenuStrip.Items.Add("باز کردن", null, SMItem_Open_Click);
+            NotIco.ContextMenuStrip.Items.Add("خروج", null, SMItem_Close_Click);
+            _regex = new System.Text.RegularExpressions.Regex("[^0-9]+");
+            Resources.Add("Copy", Fade(Grd_Success_Copy));
+            Resources.Add("CopyApage", Fade(Grd_Success_CopyApage));
+            Resources.Add("CopyWeb", Fade(Grd_Success_CopyWeb));
+        }
+        /// <summary>
+        /// A storyboard that fades the element from opacity 1 to 0. The element is targeted itself,
+        /// since no name scope knows the elements built in code.
+        /// </summary>
+        private static System.Windows.Media.Animation.Storyboard Fade(UIElement element) {
+            var fade = new System.Windows.Media.Animation.DoubleAnimation(1, 0, TimeSpan.FromSeconds(1));
+            System.Windows.Media.Animation.Storyboard.SetTarget(fade, element);
+            System.Windows.Media.Animation.Storyboard.SetTargetProperty(fade, new PropertyPath(OpacityProperty));
+            var story = new System.Windows.Media.Animation.Storyboard();
+            story.Children.Add(fade);
+            return story;
+        }
+        /// <summary>
         /// Runs once when the window loads. The connection state decides whether the cached contact
         /// details are shown and the background refresh starts, or the disconnected panel is shown.
         /// Any exception sets still_notconnect, and the countdown timer still starts afterwards.
