@@ -28,6 +28,23 @@ namespace BrabeTra.Tests
         }
 
         [Fact]
+        public void Load_Person_reads_the_display_and_code_records_with_their_user_id()
+        {
+            File.WriteAllLines(ContentFile("person.dll"), new[]
+            {
+                "{1|*a@b.c|*Tehran|*Accountant , Nurse|*Accounting|*female|*12}",
+                "{1|*a@b.c|*1|*10,12,|*20,,|*female|*12}"
+            });
+
+            var people = Access.Load_Person();
+
+            Assert.Equal(2, people.Count);
+            Assert.Equal(new object[] { "a@b.c", "Tehran", "Accountant , Nurse", "Accounting", "female", 12 },
+                new object[] { people[0].email, people[0].ostan, people[0].shoghl, people[0].reshte, people[0].jensiat, people[0].userID });
+            Assert.Equal(new[] { "1", "10,12,", "20,," }, new[] { people[1].ostan, people[1].shoghl, people[1].reshte });
+        }
+
+        [Fact]
         public void EditNotyAccess_rewrites_every_record_with_id_1_and_the_open_flag()
         {
             File.WriteAllLines(ContentFile("setting.dll"), new[] { "{5|*True|*120|*False|*4}", "{9|*False|*30|*True|*2|*True}" });
