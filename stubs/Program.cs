@@ -51,58 +51,57 @@ class Api
 
     public string Answer(Dictionary<string, string> q)
     {
-        string Get(string key) => q.TryGetValue(key, out var v) ? v : "";
-        int start = int.TryParse(Get("start"), out var s) ? Math.Max(s, 0) : 0;
+        int start = int.TryParse(Get(q, "start"), out var s) ? Math.Max(s, 0) : 0;
         lock (this)
         {
-            switch (Get("tbl") + "/" + Get("met"))
+            switch (Get(q, "tbl") + "/" + Get(q, "met"))
             {
                 case "adv/relate": return Ads(Related(q), start);
                 case "adv/relateCount": return Related(q).Count().ToString();
                 case "adv/search": return Ads(Search(q), start);
-                case "adv/link": return Ads(data.Ads.Where(a => a.Link == Get("link")), 0);
-                case "adv/city": return Ads(data.Ads.Where(a => Has(a.Provinces, Get("city"))), start);
-                case "adv/major": return Ads(data.Ads.Where(a => Has(a.Majors, Get("major"))), start);
-                case "adv/job": return Ads(data.Ads.Where(a => Has(a.Jobs, Get("job"))), start);
+                case "adv/link": return Ads(data.Ads.Where(a => a.Link == Get(q, "link")), 0);
+                case "adv/city": return Ads(data.Ads.Where(a => Has(a.Provinces, Get(q, "city"))), start);
+                case "adv/major": return Ads(data.Ads.Where(a => Has(a.Majors, Get(q, "major"))), start);
+                case "adv/job": return Ads(data.Ads.Where(a => Has(a.Jobs, Get(q, "job"))), start);
                 case "adv/vip": return Ads(data.Ads.Where(a => a.Special), start);
-                case "contactus/insert": contacts.Add(new[] { Get("email"), Get("matn"), Get("status") }); return "1";
-                case "errorreport/insert": reports.Add(new[] { Get("email"), Get("text") }); return "1";
+                case "contactus/insert": contacts.Add(new[] { Get(q, "email"), Get(q, "matn"), Get(q, "status") }); return "1";
+                case "errorreport/insert": reports.Add(new[] { Get(q, "email"), Get(q, "text") }); return "1";
                 case "dialog/select":
-                    return Rows(data.Dialogs.Where(d => Get("id") == "" || d.Id.ToString() == Get("id")),
+                    return Rows(data.Dialogs.Where(d => Get(q, "id") == "" || d.Id.ToString() == Get(q, "id")),
                         d => new object[] { d.Id, d.Title, d.Status, d.Text, d.Action, d.ButtonText, d.Picture, d.ButtonLink });
                 case "notification/select":
-                    return Rows(data.Notifications.Where(n => Get("id") == "" || n.Id.ToString() == Get("id")),
+                    return Rows(data.Notifications.Where(n => Get(q, "id") == "" || n.Id.ToString() == Get(q, "id")),
                         n => new object[] { n.Id, n.Title, n.Status, n.Address, n.Text, n.Action, n.ButtonText, n.Picture, n.ButtonLink });
                 case "important/select": return Rows(data.Important, i => new object[] { i.Id, i.Title, i.Link });
-                case "important/link": return Rows(data.Important.Where(i => i.Link == Get("link")), i => new object[] { i.Id, i.Title, i.Link });
+                case "important/link": return Rows(data.Important.Where(i => i.Link == Get(q, "link")), i => new object[] { i.Id, i.Title, i.Link });
                 case "jobs/title": case "jobs/title2": case "jobs/code":
                     return Rows(Titled(data.Jobs, q), j => new object[] { j.Id, j.Title, j.Code });
                 case "majors/title": case "majors/title2": case "majors/code":
                     return Rows(Titled(data.Majors, q), m => new object[] { m.Id, m.Title, m.Code });
                 case "province/title": case "province/title2": case "province/code":
                     return Rows(Titled(data.Provinces, q), p => new object[] { p.Id, p.Code, p.Title });
-                case "news/code": return News(data.News.Where(n => n.Code == Get("code")).Skip(start).Take(PageSize));
-                case "news/link": return News(data.News.Where(n => n.Link == Get("link")));
+                case "news/code": return News(data.News.Where(n => n.Code == Get(q, "code")).Skip(start).Take(PageSize));
+                case "news/link": return News(data.News.Where(n => n.Link == Get(q, "link")));
                 case "setting/select": return Rows(data.Settings, t => new object[] { t.Id, t.Title, t.Text });
-                case "u/email": return Users(users.Where(u => u.Email == Get("email")));
-                case "u/select": return Users(users.Where(u => u.Id.ToString() == Get("id")));
+                case "u/email": return Users(users.Where(u => u.Email == Get(q, "email")));
+                case "u/select": return Users(users.Where(u => u.Id.ToString() == Get(q, "id")));
                 case "u/insert":
-                    users.Add(Fill(new User { Id = users.Count + 1, InstallTime = Get("time") }, q));
+                    users.Add(Fill(new User { Id = users.Count + 1, InstallTime = Get(q, "time") }, q));
                     return "1";
                 case "u/update":
-                    var found = users.FirstOrDefault(u => u.Id.ToString() == Get("id"));
+                    var found = users.FirstOrDefault(u => u.Id.ToString() == Get(q, "id"));
                     if (found == null) return "0";
                     Fill(found, q);
                     return "1";
                 case "u/updatestatus":
-                    var user = users.Where(u => u.Email == Get("email")).ToList();
-                    user.ForEach(u => u.Status = Get("status"));
+                    var user = users.Where(u => u.Email == Get(q, "email")).ToList();
+                    user.ForEach(u => u.Status = Get(q, "status"));
                     return Users(user);
                 case "online/insert":
-                    onlines.Add(new Online { Id = onlines.Count + 1, Date = Get("date"), Hour = Get("hour"), UserId = Get("uid") });
+                    onlines.Add(new Online { Id = onlines.Count + 1, Date = Get(q, "date"), Hour = Get(q, "hour"), UserId = Get(q, "uid") });
                     return "1";
                 case "online/user":
-                    return Rows(onlines.Where(o => o.Date == Get("date") && o.Hour == Get("hour") && o.UserId == Get("uid")),
+                    return Rows(onlines.Where(o => o.Date == Get(q, "date") && o.Hour == Get(q, "hour") && o.UserId == Get(q, "uid")),
                         o => new object[] { o.Id, o.Date, o.Hour, o.UserId });
                 default: return "";
             }
@@ -115,21 +114,19 @@ class Api
     /// </summary>
     IEnumerable<Ad> Related(Dictionary<string, string> q)
     {
-        string Get(string key) => q.TryGetValue(key, out var v) ? v : "";
-        var majors = new[] { Get("major1"), Get("major2"), Get("major3") };
-        var jobs = new[] { Get("job1"), Get("job2"), Get("job3") };
-        return data.Ads.Where(a => (Get("ostan") == "" || Has(a.Provinces, Get("ostan")))
+        var majors = new[] { Get(q, "major1"), Get(q, "major2"), Get(q, "major3") };
+        var jobs = new[] { Get(q, "job1"), Get(q, "job2"), Get(q, "job3") };
+        return data.Ads.Where(a => (Get(q, "ostan") == "" || Has(a.Provinces, Get(q, "ostan")))
             && (majors.Any(m => Has(a.Majors, m)) || jobs.Any(j => Has(a.Jobs, j)))
-            && !(a.Gender == Get("gen") && a.Gender != "همه"));
+            && !(a.Gender == Get(q, "gen") && a.Gender != "همه"));
     }
 
     /// <summary>Ads whose title or text holds the text, in the province, with the major or the job when either is chosen.</summary>
     IEnumerable<Ad> Search(Dictionary<string, string> q)
     {
-        string Get(string key) => q.TryGetValue(key, out var v) ? v : "";
-        return data.Ads.Where(a => (a.Title.Contains(Get("text")) || a.Text.Contains(Get("text")))
-            && (Get("ostan") == "" || Has(a.Provinces, Get("ostan")))
-            && ((Get("major") == "" && Get("job") == "") || Has(a.Majors, Get("major")) || Has(a.Jobs, Get("job"))));
+        return data.Ads.Where(a => (a.Title.Contains(Get(q, "text")) || a.Text.Contains(Get(q, "text")))
+            && (Get(q, "ostan") == "" || Has(a.Provinces, Get(q, "ostan")))
+            && ((Get(q, "major") == "" && Get(q, "job") == "") || Has(a.Majors, Get(q, "major")) || Has(a.Jobs, Get(q, "job"))));
     }
 
     /// <summary>A comma-separated list of codes holds the code; an empty slot matches nothing.</summary>
@@ -141,8 +138,7 @@ class Api
     /// <summary>met=code picks by code; title and title2 pick the titles that hold the text.</summary>
     static IEnumerable<Titled> Titled(IEnumerable<Titled> rows, Dictionary<string, string> q)
     {
-        return q["met"] == "code" ? rows.Where(r => r.Code == q.GetValueOrDefault("code", ""))
-            : rows.Where(r => r.Title.Contains(q.GetValueOrDefault("title", "")));
+        return Get(q, "met") == "code" ? rows.Where(r => r.Code == Get(q, "code")) : rows.Where(r => r.Title.Contains(Get(q, "title")));
     }
 
     static string Ads(IEnumerable<Ad> ads, int start)
@@ -166,10 +162,14 @@ class Api
 
     static User Fill(User user, Dictionary<string, string> q)
     {
-        string Get(string key) => q.TryGetValue(key, out var v) ? v : "";
-        user.Os = Get("os"); user.InstallDate = Get("date"); user.Version = Get("version"); user.Province = Get("ostan");
-        user.Job = Get("job"); user.Major = Get("major"); user.Email = Get("email"); user.Gender = Get("gender"); user.Status = Get("status");
+        user.Os = Get(q, "os"); user.InstallDate = Get(q, "date"); user.Version = Get(q, "version"); user.Province = Get(q, "ostan");
+        user.Job = Get(q, "job"); user.Major = Get(q, "major"); user.Email = Get(q, "email"); user.Gender = Get(q, "gender"); user.Status = Get(q, "status");
         return user;
+    }
+
+    static string Get(Dictionary<string, string> q, string key)
+    {
+        return q.TryGetValue(key, out var v) ? v : "";
     }
 
     static string Rows<T>(IEnumerable<T> rows, Func<T, object[]> fields)
