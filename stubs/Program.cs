@@ -1,7 +1,8 @@
 // Stand-in for the job-ads service's servers, which can't be had here: the HTTP API that
 // src/DataBase/repository.cs asks at /Api2/Api.php, and the FTP server that
 // Functions.Download_File fetches the pictures of dialogs and notices from.
-// The API answers from the seed data in seed.json and from what the client inserts while it runs.
+// The API answers from the seed data in seed.json and from what the client inserts, which is
+// kept in inserted.json beside the stand-in, so that a restart keeps the users and online records.
 //
 //   dotnet run --project stubs -- [address] [http port] [ftp port]      (127.0.0.1 80 21)
 using System.Security.Claims;
@@ -16,7 +17,7 @@ int ftpPort = args.Length > 2 ? int.Parse(args[2]) : 21;
 
 var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")),
     new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-var api = new Api(seed);
+var api = new Api(seed, Path.Combine(AppContext.BaseDirectory, "inserted.json"));
 
 var builder = WebApplication.CreateBuilder();
 builder.WebHost.UseUrls($"http://{address}:{httpPort}");
@@ -42,12 +43,28 @@ class Api
     const int PageSize = 20;
     const string EmptySlot = "azbycx";
     readonly Seed data;
-    readonly List<User> users = new List<User>();
-    readonly List<Online> onlines = new List<Online>();
+    readonly string keptFile;
+    readonly Inserted kept;
+    readonly List<User> users;
+    readonly List<Online> onlines;
     readonly List<string[]> contacts = new List<string[]>();
     readonly List<string[]> reports = new List<string[]>();
 
-    public Api(Seed seed) { data = seed; }
+    public Api(Seed seed, string insertedFile)
+    {
+        data = seed;
+        keptFile = insertedFile;
+        kept = File.Exists(keptFile) ? JsonSerializer.Deserialize<Inserted>(File.ReadAllText(keptFile)) : new Inserted();
+        users = kept.Users;
+        onlines = kept.Onlines;
+    }
+
+    /// <summary>Writes the users and online records to the file that the next start reads.</summary>
+    string Keep(string answer)
+    {
+        File.WriteAllText(keptFile, JsonSerializer.Serialize(kept));
+        return answer;
+    }
 
     public string Answer(Dictionary<string, string> q)
     {
@@ -87,19 +104,19 @@ class Api
                 case "u/select": return Users(users.Where(u => u.Id.ToString() == Get(q, "id")));
                 case "u/insert":
                     users.Add(Fill(new User { Id = users.Count + 1, InstallTime = Get(q, "time") }, q));
-                    return "1";
+                    return Keep("1");
                 case "u/update":
                     var found = users.FirstOrDefault(u => u.Id.ToString() == Get(q, "id"));
                     if (found == null) return "0";
                     Fill(found, q);
-                    return "1";
+                    return Keep("1");
                 case "u/updatestatus":
                     var user = users.Where(u => u.Email == Get(q, "email")).ToList();
                     user.ForEach(u => u.Status = Get(q, "status"));
-                    return Users(user);
+                    return Keep(Users(user));
                 case "online/insert":
                     onlines.Add(new Online { Id = onlines.Count + 1, Date = Get(q, "date"), Hour = Get(q, "hour"), UserId = Get(q, "uid") });
-                    return "1";
+                    return Keep("1");
                 case "online/user":
                     return Rows(onlines.Where(o => o.Date == Get(q, "date") && o.Hour == Get(q, "hour") && o.UserId == Get(q, "uid")),
                         o => new object[] { o.Id, o.Date, o.Hour, o.UserId });
@@ -259,5 +276,10 @@ class User
     public string Email { get; set; }
     public string Gender { get; set; }
     public string Status { get; set; }
+}
+class Inserted
+{
+    public List<User> Users { get; set; } = new List<User>();
+    public List<Online> Onlines { get; set; } = new List<Online>();
 }
 class Online { public int Id { get; set; } public string Date { get; set; } public string Hour { get; set; } public string UserId { get; set; } }

@@ -213,7 +213,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -301,7 +301,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -393,7 +393,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -497,7 +497,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -602,7 +602,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -692,7 +692,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -771,7 +771,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -874,7 +874,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -951,7 +951,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -1427,7 +1427,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -1508,7 +1508,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return null;
@@ -1570,7 +1570,7 @@ namespace BrabeTra.DataBase
                 catch (Exception ex)
                 {
                     response = "null";
-                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: 'apppc.brabetra.example'")
+                    if (ex.Message == "Unable to connect to the remote server" || ex.Message == "The remote name could not be resolved: '" + new Uri(Api).Host + "'")
                     {
                         Params.connect = false;
                         return -1;

@@ -340,8 +340,8 @@ namespace BrabeTra.Ext_Class
 
             try
             {
-                string dir = Params.data_path + "/Brabetra/";
-                // The picture path is the data folder joined with picname, and it is deleted
+                string dir = Params.data_path + "/Brabetra/Images";
+                // The picture path is the images folder joined with picname, and it is deleted
                 // before the dialog list is rewritten. If the rewrite then fails, the picture is
                 // already gone.
                 if (File.Exists(dir + picname))
@@ -505,7 +505,7 @@ namespace BrabeTra.Ext_Class
 
             try
             {
-                string dir = Params.data_path + "/Brabetra/";
+                string dir = Params.data_path + "/Brabetra/Images";
                 if (File.Exists(dir + picname))
                 {
                     File.Delete(dir + picname);

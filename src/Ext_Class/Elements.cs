@@ -697,13 +697,17 @@ namespace BrabeTra.Ext_Class
                 // star and the ticket icon.
                 if (!((MouseButtonEventArgs)e).Source.ToString().Contains("Image")){
 
-                    // Every row child and grandchild is cast to Grid. This copies the hidden
-                    // address and the visible title into Params for the page that the tab switch
-                    // shows.
+                    // Every row child is cast to Grid. This copies the visible title (a child of the
+                    // middle Grid) and the hidden address (a grandchild) into Params for the page
+                    // that the tab switch shows.
                     foreach (dynamic child in ((Grid)sender).Children)
                     {
                         foreach (dynamic node in ((Grid)child).Children)
                         {
+                            if (node.GetType() == typeof(TextBlock) && node.Name.Contains("Lbl_Text"))
+                            {
+                                Params.title_web = node.Text;
+                            }
                             if (node.GetType() == typeof(Grid))
                             {
                                 foreach (dynamic gchild in ((Grid)node).Children)

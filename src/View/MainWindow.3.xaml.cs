@@ -131,7 +131,7 @@ namespace BrabeTra.View
                 Lbl_Wait.Visibility = Visibility.Visible;
 
                 worker = new BackgroundWorker();
-
+                worker.WorkerSupportsCancellation = true;
                 worker.DoWork += Worker_DoWork_Contact;
 
                 worker.RunWorkerCompleted += Worker_RunWorkerCompleted_Contact;

@@ -205,6 +205,7 @@ namespace BrabeTra.View
                             // Load_Data_Fav also assigns this field. The completed handler
                             // disposes whatever the field holds when it runs.
                             worker = new BackgroundWorker();
+                            worker.WorkerSupportsCancellation = true;
                             worker.DoWork += Worker_DoWork_Submit;
                             worker.RunWorkerCompleted += Worker_RunWorkerCompleted_Submit;
                             worker.RunWorkerAsync();

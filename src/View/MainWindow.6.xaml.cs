@@ -219,6 +219,7 @@ namespace BrabeTra.View
                 // box.
                 bug = Rtxt_Message_Bug.Text;
                 worker = new BackgroundWorker();
+                worker.WorkerSupportsCancellation = true;
                 worker.DoWork += Worker_DoWork_Bug;
                 worker.RunWorkerCompleted += Worker_RunWorkerCompleted_Bug;
                 worker.RunWorkerAsync();
@@ -534,6 +535,7 @@ namespace BrabeTra.View
                         Visibility = Visibility.Visible;
                         Show();
 
+                        Params.address = "";
                         MainTab.SelectedIndex = 13;
 
                         Web.Navigate(Params.push_ref);
@@ -692,6 +694,7 @@ namespace BrabeTra.View
                                     Show();
                                     this.WindowState = WindowState.Normal;
 
+                                    Params.address = "";
                                     MainTab.SelectedIndex = 13;
 
                                     Web.Navigate(Params.dia_ref);

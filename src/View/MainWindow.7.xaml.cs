@@ -57,6 +57,7 @@ namespace BrabeTra.View
                             dia.ShowDialog();
                             if (Params.dia_ref != "")
                             {
+                                Params.address = "";
                                 MainTab.SelectedIndex = 13;
                                 Web.Navigate(Params.dia_ref);
                                 Web.Visibility = Visibility.Hidden;
@@ -156,6 +157,7 @@ namespace BrabeTra.View
                 this.Visibility = Visibility.Visible;
                 this.Show();
 
+                Params.address = "";
                 MainTab.SelectedIndex = 13;
                 Web.Navigate(Params.push_link);
                 Web.Visibility = Visibility.Hidden;
@@ -440,6 +442,7 @@ namespace BrabeTra.View
                 Params.job_search = state;
                 Params.major_search = state;
                 Params.city_search = state;
+                Params.job_search_code = Params.major_search_code = Params.city_search_code = Params.address = state;
             }
             catch (Exception ex)
             {
