@@ -128,6 +128,7 @@ namespace BrabeTra.View
         internal System.Windows.Controls.GroupBox Gr_Important_Adv;
         internal System.Windows.Controls.DataGrid Dgv_Imp;
         internal Image Icon_imp;
+        internal System.Windows.Controls.Button Btn_More_ImportantAdv;
         internal System.Windows.Controls.TabItem Tab_Search;
         internal System.Windows.Controls.DockPanel Pnl_Search;
         internal System.Windows.Controls.Canvas Search_Header;
@@ -396,11 +397,17 @@ namespace BrabeTra.View
 
             Make(out Pnl_DisConnect, "Pnl_DisConnect");
             Pnl_DisConnect.IsEnabledChanged += Pnl_Disconnect_IsEnabledChanged;
-            Make(out Btn_ReConnect, "Btn_ReConnect");
+            Caption(Make(out Btn_ReConnect, "Btn_ReConnect"), "اتصال دوباره");
             Btn_ReConnect.Click += Btn_Reconnect_Click;
-            Fill(Pnl_DisConnect, Btn_ReConnect, Make(out Icon, "Icon"), Make(out Lbl_Disconnect_Count, "Lbl_Disconnect_Count"));
+            // The countdown is drawn over the reconnect button, which fills the panel, and lets
+            // the clicks through to it.
+            Make(out Lbl_Disconnect_Count, "Lbl_Disconnect_Count").IsHitTestVisible = false;
+            Fill(Pnl_DisConnect, Btn_ReConnect, Make(out Icon, "Icon"), Lbl_Disconnect_Count);
 
+            // The wait cover lies over the whole window; it is shown only while a message or the
+            // profile is being sent.
             Fill(Make(out Grd_Wait, "Grd_Wait"), Make(out Lbl_Wait, "Lbl_Wait"));
+            Grd_Wait.Visibility = Visibility.Hidden;
 
             Fill(Make(out DockPnl_Win, "DockPnl_Win"), DockPnl_Main, Pnl_DisConnect, Grd_Wait);
             Content = DockPnl_Win;
@@ -422,32 +429,32 @@ namespace BrabeTra.View
 
             // The update entry is built by hand, not through BuildMenuItem. Only its label gets
             // the click handler, and its canvas gets no hover handlers.
-            Make(out Lbl_Update_Item, "Lbl_Update_Item");
+            Caption(Make(out Lbl_Update_Item, "Lbl_Update_Item"), "به روز رسانی");
             Lbl_Update_Item.MouseLeftButtonUp += Lbl_Update_Item_MouseLeftButtonUp;
-            Fill(Make(out Cnv_Update_MenuItem, "Cnv_Update_MenuItem"), Make(out Img_Update_Item, "Img_Update_Item"), Lbl_Update_Item);
+            Fill(MenuEntry(out Cnv_Update_MenuItem, "Cnv_Update_MenuItem"), Make(out Img_Update_Item, "Img_Update_Item"), Lbl_Update_Item);
             // The timer entry has no click or hover handlers.
-            Fill(Make(out Cnv_Timer_MenuItem, "Cnv_Timer_MenuItem"), Make(out Lbl_Timer_Item, "Lbl_Timer_Item"));
+            Fill(MenuEntry(out Cnv_Timer_MenuItem, "Cnv_Timer_MenuItem"), Make(out Lbl_Timer_Item, "Lbl_Timer_Item"));
 
             return Stack(Make(out StPnl_Menu, "StPnl_Menu"),
-                BuildMenuItem(out Cnv_View_MenuItem, "Cnv_View_MenuItem", out Img_View_Item, "Img_View_Item", out Lbl_View_Item, "Lbl_View_Item", Lbl_View_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Home_MenuItem, "Cnv_Home_MenuItem", out Img_Home_Item, "Img_Home_Item", out Lbl_Home_Item, "Lbl_Home_Item", Lbl_Home_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Relate_MenuItem, "Cnv_Relate_MenuItem", out Img_Relate_Item, "Img_Relate_Item", out Lbl_Relate_Item, "Lbl_Relate_Item", Lbl_Your_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_VIP_MenuItem, "Cnv_VIP_MenuItem", out Img_VIP_Item, "Img_VIP_Item", out Lbl_VIP_Item, "Lbl_VIP_Item", Lbl_VIP_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Search_MenuItem, "Cnv_Search_MenuItem", out Img_Search_Item, "Img_Search_Item", out Lbl_Search_Item, "Lbl_Search_Item", Lbl_Search_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_News_MenuItem, "Cnv_News_MenuItem", out Img_News_Item, "Img_News_Item", out Lbl_News_Item, "Lbl_News_Item", Lbl_News_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Fav_MenuItem, "Cnv_Fav_MenuItem", out Img_Fav_Item, "Img_Fav_Item", out Lbl_Fav_Item, "Lbl_Fav_Item", Lbl_Fav_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Resume_MenuItem, "Cnv_Resume_MenuItem", out Img_Resume_Item, "Img_Resume_Item", out Lbl_Resume_Item, "Lbl_Resume_Item", Lbl_Resume_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_View_MenuItem, "Cnv_View_MenuItem", out Img_View_Item, "Img_View_Item", out Lbl_View_Item, "Lbl_View_Item", "سایت آگهی شغلی", Lbl_View_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Home_MenuItem, "Cnv_Home_MenuItem", out Img_Home_Item, "Img_Home_Item", out Lbl_Home_Item, "Lbl_Home_Item", "صفحه اصلی", Lbl_Home_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Relate_MenuItem, "Cnv_Relate_MenuItem", out Img_Relate_Item, "Img_Relate_Item", out Lbl_Relate_Item, "Lbl_Relate_Item", "آگهی های مرتبط", Lbl_Your_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_VIP_MenuItem, "Cnv_VIP_MenuItem", out Img_VIP_Item, "Img_VIP_Item", out Lbl_VIP_Item, "Lbl_VIP_Item", "آگهی های ویژه", Lbl_VIP_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Search_MenuItem, "Cnv_Search_MenuItem", out Img_Search_Item, "Img_Search_Item", out Lbl_Search_Item, "Lbl_Search_Item", "جست و جو", Lbl_Search_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_News_MenuItem, "Cnv_News_MenuItem", out Img_News_Item, "Img_News_Item", out Lbl_News_Item, "Lbl_News_Item", "اخبار", Lbl_News_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Fav_MenuItem, "Cnv_Fav_MenuItem", out Img_Fav_Item, "Img_Fav_Item", out Lbl_Fav_Item, "Lbl_Fav_Item", "علاقه مندی ها", Lbl_Fav_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Resume_MenuItem, "Cnv_Resume_MenuItem", out Img_Resume_Item, "Img_Resume_Item", out Lbl_Resume_Item, "Lbl_Resume_Item", "رزومه ساز رایگان", Lbl_Resume_Item_MouseLeftButtonUp),
                 Sep_Menu1,
-                BuildMenuItem(out Cnv_AdvSet_MenuItem, "Cnv_AdvSet_MenuItem", out Img_AdvSet_Item, "Img_AdvSet_Item", out Lbl_AdvSet_Item, "Lbl_AdvSet_Item", Lbl_SetAdv_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_NotSet_MenuItem, "Cnv_NotSet_MenuItem", out Img_NotSet_Item, "Img_NotSet_Item", out Lbl_NotSet_Item, "Lbl_NotSet_Item", Lbl_Setting_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_AdvSet_MenuItem, "Cnv_AdvSet_MenuItem", out Img_AdvSet_Item, "Img_AdvSet_Item", out Lbl_AdvSet_Item, "Lbl_AdvSet_Item", "تنظیمات آگهی", Lbl_SetAdv_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_NotSet_MenuItem, "Cnv_NotSet_MenuItem", out Img_NotSet_Item, "Img_NotSet_Item", out Lbl_NotSet_Item, "Lbl_NotSet_Item", "تنظیمات", Lbl_Setting_Item_MouseLeftButtonUp),
                 Sep_Menu2,
-                BuildMenuItem(out Cnv_AddAdv_MenuItem, "Cnv_AddAdv_MenuItem", out Img_AddAdv_Item, "Img_AddAdv_Item", out Lbl_AddAdv_Item, "Lbl_AddAdv_Item", Lbl_AddAdv_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_AddAdv_MenuItem, "Cnv_AddAdv_MenuItem", out Img_AddAdv_Item, "Img_AddAdv_Item", out Lbl_AddAdv_Item, "Lbl_AddAdv_Item", "درج آگهی استخدام", Lbl_AddAdv_Item_MouseLeftButtonUp),
                 Sep_Menu3,
-                BuildMenuItem(out Cnv_Contact_MenuItem, "Cnv_Contact_MenuItem", out Img_Contact_Item, "Img_Contact_Item", out Lbl_Contact_Item, "Lbl_Contact_Item", Lbl_COntact_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_About_MenuItem, "Cnv_About_MenuItem", out Img_About_Item, "Img_About_Item", out Lbl_About_Item, "Lbl_About_Item", Lbl_About_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Contact_MenuItem, "Cnv_Contact_MenuItem", out Img_Contact_Item, "Img_Contact_Item", out Lbl_Contact_Item, "Lbl_Contact_Item", "تماس با ما", Lbl_COntact_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_About_MenuItem, "Cnv_About_MenuItem", out Img_About_Item, "Img_About_Item", out Lbl_About_Item, "Lbl_About_Item", "درباره ما", Lbl_About_Item_MouseLeftButtonUp),
                 Sep_Menu4,
-                BuildMenuItem(out Cnv_Intro_MenuItem, "Cnv_Intro_MenuItem", out Img_Intro_Item, "Img_Intro_Item", out Lbl_Intro_Item, "Lbl_Intro_Item", Lbl_Share_Item_MouseLeftButtonUp),
-                BuildMenuItem(out Cnv_Bug_MenuItem, "Cnv_Bug_MenuItem", out Img_Bug_Item, "Img_Bug_Item", out Lbl_Bug_Item, "Lbl_Bug_Item", Lbl_Bug_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Intro_MenuItem, "Cnv_Intro_MenuItem", out Img_Intro_Item, "Img_Intro_Item", out Lbl_Intro_Item, "Lbl_Intro_Item", "معرفی به دوستان", Lbl_Share_Item_MouseLeftButtonUp),
+                BuildMenuItem(out Cnv_Bug_MenuItem, "Cnv_Bug_MenuItem", out Img_Bug_Item, "Img_Bug_Item", out Lbl_Bug_Item, "Lbl_Bug_Item", "گزارش خطا", Lbl_Bug_Item_MouseLeftButtonUp),
                 Sep_Menu5,
                 Cnv_Update_MenuItem,
                 Cnv_Timer_MenuItem);
@@ -459,9 +466,9 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildMainTab()
         {
-            var header = Fill(Make(out Main_Header, "Main_Header"),
+            var header = Header(out Main_Header, "Main_Header",
                 Make(out Lbl_Today_Main, "Lbl_Today_Main"),
-                Clickable(out Lbl_Search_Main, "Lbl_Search_Main", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Main, "Lbl_Search_Main", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_main, "Img_Logo_main"));
 
             // Each filter is a Grid whose handler catches clicks anywhere on it through bubbling
@@ -472,22 +479,23 @@ namespace BrabeTra.View
                 Filter(new System.Windows.Controls.Grid(), Lbl_State_MouseLeftButtonUp, Make(out Lbl_State, "Lbl_State")));
 
             var buttons = Fill(new System.Windows.Controls.WrapPanel(),
-                MainButton(out Btn_Fav_Main, "Btn_Fav_Main", out Pnl_Fav_Main, "Pnl_Fav_Main", out Img_Fav_Main, "Img_Fav_Main", out Lbl_Fav_Main, "Lbl_Fav_Main", Btn_Fav_Main_Click),
-                MainButton(out Btn_General_Main, "Btn_General_Main", out Pnl_General_Main, "Pnl_General_Main", out Img_General_Main, "Img_General_Main", out Lbl_General_Main, "Lbl_General_Main", Btn_General_Main_Click),
-                MainButton(out Btn_Bank_Main, "Btn_Bank_Main", out Pnl_Bank_Main, "Pnl_Bank_Main", out Img_Bank_Main, "Img_Bank_Main", out Lbl_Bank_Main, "Lbl_Bank_Main", Btn_Bank_Main_Click),
-                MainButton(out Btn_News_Main, "Btn_News_Main", out Pnl_News_Main, "Pnl_News_Main", out Img_News_Main, "Img_News_Main", out Lbl_News_Main, "Lbl_News_Main", Btn_News_Main_Click),
-                MainButton(out Btn_Job_Main, "Btn_Job_Main", out Pnl_Job_Main, "Pnl_Job_Main", out Img_Job_Main, "Img_Job_Main", out Lbl_Job_Main, "Lbl_Job_Main", Btn_Job_Main_Click),
-                MainButton(out Btn_City_Main, "Btn_City_Main", out Pnl_City_Main, "Pnl_City_Main", out Img_City_Main, "Img_City_Main", out Lbl_City_Main, "Lbl_City_Main", Btn_City_Main_Click),
-                MainButton(out Btn_VIP_Main, "Btn_VIP_Main", out Pnl_VIP_Main, "Pnl_VIP_Main", out Img_VIP_Main, "Img_VIP_Main", out Lbl_VIp_Main, "Lbl_VIp_Main", Btn_VIP_Main_Click),
-                MainButton(out Btn_Relate_Main, "Btn_Relate_Main", out Pnl_Relate_Main, "Pnl_Relate_Main", out Img_Relate_Main, "Img_Relate_Main", out Lbl_Relate_Main, "Lbl_Relate_Main", Btn_Relate_Main_Click));
+                MainButton(out Btn_Fav_Main, "Btn_Fav_Main", out Pnl_Fav_Main, "Pnl_Fav_Main", out Img_Fav_Main, "Img_Fav_Main", out Lbl_Fav_Main, "Lbl_Fav_Main", "علاقه مندی ها", Btn_Fav_Main_Click),
+                MainButton(out Btn_General_Main, "Btn_General_Main", out Pnl_General_Main, "Pnl_General_Main", out Img_General_Main, "Img_General_Main", out Lbl_General_Main, "Lbl_General_Main", "اخبار سراسری", Btn_General_Main_Click),
+                MainButton(out Btn_Bank_Main, "Btn_Bank_Main", out Pnl_Bank_Main, "Pnl_Bank_Main", out Img_Bank_Main, "Img_Bank_Main", out Lbl_Bank_Main, "Lbl_Bank_Main", "اخبار بانک ها", Btn_Bank_Main_Click),
+                MainButton(out Btn_News_Main, "Btn_News_Main", out Pnl_News_Main, "Pnl_News_Main", out Img_News_Main, "Img_News_Main", out Lbl_News_Main, "Lbl_News_Main", "اخبار", Btn_News_Main_Click),
+                MainButton(out Btn_Job_Main, "Btn_Job_Main", out Pnl_Job_Main, "Pnl_Job_Main", out Img_Job_Main, "Img_Job_Main", out Lbl_Job_Main, "Lbl_Job_Main", "تخصص ها", Btn_Job_Main_Click),
+                MainButton(out Btn_City_Main, "Btn_City_Main", out Pnl_City_Main, "Pnl_City_Main", out Img_City_Main, "Img_City_Main", out Lbl_City_Main, "Lbl_City_Main", "استان ها", Btn_City_Main_Click),
+                MainButton(out Btn_VIP_Main, "Btn_VIP_Main", out Pnl_VIP_Main, "Pnl_VIP_Main", out Img_VIP_Main, "Img_VIP_Main", out Lbl_VIp_Main, "Lbl_VIp_Main", "آگهی های ویژه", Btn_VIP_Main_Click),
+                MainButton(out Btn_Relate_Main, "Btn_Relate_Main", out Pnl_Relate_Main, "Pnl_Relate_Main", out Img_Relate_Main, "Img_Relate_Main", out Lbl_Relate_Main, "Lbl_Relate_Main", "آگهی های مرتبط", Btn_Relate_Main_Click));
             // Btn_VIP_Main handles both Click (Btn_VIP_Main_Click) and MouseLeftButtonUp, the same
             // handler the VIP menu entry uses.
             Btn_VIP_Main.MouseLeftButtonUp += Lbl_VIP_Item_MouseLeftButtonUp;
 
             Make(out Dgv_Rel, "Dgv_Rel");
+            Dgv_Rel.Columns.Add(new System.Windows.Controls.DataGridTextColumn { Binding = new System.Windows.Data.Binding("title") });
             Dgv_Rel.SelectedCellsChanged += Dgv_Rel_SelectedCellsChanged;
             Dgv_Rel.MouseEnter += Dgv_Rel_MouseEnter;
-            Make(out Btn_More_RelatedAdv, "Btn_More_RelatedAdv");
+            MoreButton(out Btn_More_RelatedAdv, "Btn_More_RelatedAdv", "همه آگهی های مرتبط");
             Btn_More_RelatedAdv.Click += Btn_More_RelatedAdv_Click;
             Make(out Gr_Relate_Adv, "Gr_Relate_Adv");
             // The related grid, its icon and the "more" button share one Grid cell and overlap.
@@ -495,10 +503,13 @@ namespace BrabeTra.View
             Gr_Relate_Adv.Content = Fill(new System.Windows.Controls.Grid(), Dgv_Rel, Make(out Icon_rel, "Icon_rel"), Btn_More_RelatedAdv);
 
             Make(out Dgv_Imp, "Dgv_Imp");
+            Dgv_Imp.Columns.Add(new System.Windows.Controls.DataGridTextColumn { Binding = new System.Windows.Data.Binding("title") });
             Dgv_Imp.SelectedCellsChanged += Dgv_Imp_SelectedCellsChanged;
             Dgv_Imp.MouseEnter += Dgv_Imp_MouseEnter;
+            MoreButton(out Btn_More_ImportantAdv, "Btn_More_ImportantAdv", "همه آگهی های مهم");
+            Btn_More_ImportantAdv.Click += Btn_More_ImportantAdv_Click;
             Make(out Gr_Important_Adv, "Gr_Important_Adv");
-            Gr_Important_Adv.Content = Fill(new System.Windows.Controls.Grid(), Dgv_Imp, Make(out Icon_imp, "Icon_imp"));
+            Gr_Important_Adv.Content = Fill(new System.Windows.Controls.Grid(), Dgv_Imp, Make(out Icon_imp, "Icon_imp"), Btn_More_ImportantAdv);
 
             return BuildPage(out Tab_Main, "Tab_Main", out Pnl_Main, "Pnl_Main", Pnl_Main_IsEnabledChanged,
                 header, filters, buttons, Gr_Relate_Adv, Gr_Important_Adv);
@@ -510,18 +521,20 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildSearchTab()
         {
-            var header = Fill(Make(out Search_Header, "Search_Header"),
+            var header = Header(out Search_Header, "Search_Header",
                 Make(out Lbl_Today_Search, "Lbl_Today_Search"),
                 Make(out Img_Logo_Search, "Img_Logo_Search"),
                 Make(out Lbl_Title_Search, "Lbl_Title_Search"),
-                Clickable(out Img_Back_Search, "Img_Back_Search", Img_Back_Search_MouseLeftButtonUp));
+                Clickable(out Img_Back_Search, "Img_Back_Search", "ic_back.png", Img_Back_Search_MouseLeftButtonUp));
 
             Make(out Txt_Search, "Txt_Search");
+            // Tag is the hint that the focus handlers clear and restore.
+            Txt_Search.Tag = "جست و جو کنید ....";
             // Focus enter and leave on the search box use the handlers that the contact and bug
             // text boxes share.
             Txt_Search.GotFocus += Txt_Search_Enter;
             Txt_Search.LostFocus += Txt_Search_Leave;
-            Make(out Btn_Search, "Btn_Search");
+            Caption(Make(out Btn_Search, "Btn_Search"), "جست و جو");
             Btn_Search.Click += Btn_Search_Click;
 
             var searchBar = Fill(new System.Windows.Controls.WrapPanel(),
@@ -553,12 +566,12 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildAdvTab()
         {
-            var header = Fill(Make(out Adv_Header, "Adv_Header"),
+            var header = Header(out Adv_Header, "Adv_Header",
                 Make(out Lbl_Today_Adv, "Lbl_Today_Adv"),
-                Clickable(out Lbl_Search_Adv, "Lbl_Search_Adv", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Adv, "Lbl_Search_Adv", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Adv, "Img_Logo_Adv"),
                 Make(out Lbl_Title_Adv, "Lbl_Title_Adv"),
-                Clickable(out Img_Back_Adv, "Img_Back_Adv", Img_Back_Adv_MouseLeftButtonUp));
+                Clickable(out Img_Back_Adv, "Img_Back_Adv", "ic_back.png", Img_Back_Adv_MouseLeftButtonUp));
 
             Make(out Scr_Items_Adv, "Scr_Items_Adv");
             Scr_Items_Adv.ScrollChanged += Scr_Items_Adv_ScrollChanged;
@@ -578,11 +591,11 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildAboutTab()
         {
-            var header = Fill(Make(out About_Header, "About_Header"),
+            var header = Header(out About_Header, "About_Header",
                 Make(out Lbl_Today_About, "Lbl_Today_About"),
-                Clickable(out Lbl_Search_About, "Lbl_Search_About", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_About, "Lbl_Search_About", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_About, "Img_Logo_About"),
-                Clickable(out Img_Back_About, "Img_Back_About", Img_Back_About_MouseLeftButtonUp),
+                Clickable(out Img_Back_About, "Img_Back_About", "ic_back.png", Img_Back_About_MouseLeftButtonUp),
                 Make(out Lbl_Title_About, "Lbl_Title_About"));
 
             return BuildPage(out Tab_About, "Tab_About", out Pnl_About, "Pnl_About", Pnl_About_IsEnabledChanged,
@@ -596,29 +609,29 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildSettingTab()
         {
-            var header = Fill(Make(out Setting_Header, "Setting_Header"),
+            var header = Header(out Setting_Header, "Setting_Header",
                 Make(out Lbl_Today_Setting, "Lbl_Today_Setting"),
-                Clickable(out Lbl_Search_Setting, "Lbl_Search_Setting", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Setting, "Lbl_Search_Setting", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Setting, "Img_Logo_Setting"),
-                Clickable(out Img_Back_Setting_Copy, "Img_Back_Setting_Copy", Img_Back_Setting_MouseLeftButtonUp),
+                Clickable(out Img_Back_Setting_Copy, "Img_Back_Setting_Copy", "ic_back.png", Img_Back_Setting_MouseLeftButtonUp),
                 Make(out Lbl_Title_setting, "Lbl_Title_setting"));
 
             Make(out NumUD_Set, "NumUD_Set");
             // Typed input into NumUD_Set goes through a PreviewTextInput handler, which runs
             // before the text box accepts the characters.
             NumUD_Set.PreviewTextInput += NumUD_Update_PreviewTextInput;
-            Make(out Btn_Submit_Set, "Btn_Submit_Set");
+            Caption(Make(out Btn_Submit_Set, "Btn_Submit_Set"), "ثبت تنظیمات");
             Btn_Submit_Set.Click += Btn_Submit_Set_Click;
 
             var body = Fill(new System.Windows.Controls.StackPanel(),
                 Make(out Lbl_Title_Noti, "Lbl_Title_Noti"),
-                Make(out Chb_Noti_Set, "Chb_Noti_Set"),
+                Caption(Make(out Chb_Noti_Set, "Chb_Noti_Set"), "نمایش آگهی های جدید"),
                 Make(out Lbl_Auto_Update, "Lbl_Auto_Update"),
                 Make(out Lbl_Update1_Set, "Lbl_Update1_Set"),
                 Make(out Lbl_Update2_Set, "Lbl_Update2_Set"),
                 NumUD_Set,
                 Make(out Lbl_Auto_Start, "Lbl_Auto_Start"),
-                Make(out Chb_AutoStart_Set, "Chb_AutoStart_Set"),
+                Caption(Make(out Chb_AutoStart_Set, "Chb_AutoStart_Set"), "اجرا با شروع ویندوز"),
                 Btn_Submit_Set);
 
             return BuildPage(out Tab_Setting, "Tab_Setting", out Pnl_Setting, "Pnl_Setting", Pnl_Setting_IsEnabledChanged,
@@ -627,42 +640,42 @@ namespace BrabeTra.View
 
         /// <summary>
         /// The ad-settings page. Each of the three filter rows is clickable as a whole through its
-        /// Grid handler.
+        /// panel's handler, and shows its caption beside the chosen value.
         /// </summary>
         private System.Windows.Controls.TabItem BuildSetAdvTab()
         {
-            var header = Fill(Make(out SetAv_Header, "SetAv_Header"),
+            var header = Header(out SetAv_Header, "SetAv_Header",
                 Make(out Lbl_Today_SetAdv, "Lbl_Today_SetAdv"),
-                Clickable(out Lbl_Search_SetAdv, "Lbl_Search_SetAdv", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_SetAdv, "Lbl_Search_SetAdv", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_SetAdv, "Img_Logo_SetAdv"),
-                Clickable(out Img_Back_SetAdv, "Img_Back_SetAdv", Img_Back_SetAdv_MouseLeftButtonUp),
+                Clickable(out Img_Back_SetAdv, "Img_Back_SetAdv", "ic_back.png", Img_Back_SetAdv_MouseLeftButtonUp),
                 Make(out Lbl_Title_SetAdv, "Lbl_Title_SetAdv"));
 
             Make(out Txt_Email_SetAdv, "Txt_Email_SetAdv");
             Txt_Email_SetAdv.GotFocus += Txt_Email_SetAdv_GotFocus;
             Txt_Email_SetAdv.LostFocus += Txt_Email_SetAdv_LostFocus;
-            Make(out Btn_Submit_SetAdv, "Btn_Submit_SetAdv");
+            Caption(Make(out Btn_Submit_SetAdv, "Btn_Submit_SetAdv"), "ثبت");
             Btn_Submit_SetAdv.Click += Btn_Submit_SetAdv_Click;
 
             var body = Fill(new System.Windows.Controls.StackPanel(),
-                Filter(new System.Windows.Controls.Grid(), Lbl_State_Set_MouseLeftButtonUp,
-                    Make(out Lbl_S_SetAdv, "Lbl_S_SetAdv"),
+                Filter(new System.Windows.Controls.DockPanel(), Lbl_State_Set_MouseLeftButtonUp,
+                    Caption(Make(out Lbl_S_SetAdv, "Lbl_S_SetAdv"), "استان"),
                     Make(out Lbl_State_SetAdv, "Lbl_State_SetAdv"),
                     Make(out Pic_Arrow, "Pic_Arrow")),
-                Filter(new System.Windows.Controls.Grid(), Lbl_Job_Set_MouseLeftButtonUp,
-                    Make(out Lbl_J_SetAdv, "Lbl_J_SetAdv"),
+                Filter(new System.Windows.Controls.DockPanel(), Lbl_Job_Set_MouseLeftButtonUp,
+                    Caption(Make(out Lbl_J_SetAdv, "Lbl_J_SetAdv"), "شغل"),
                     Make(out Lbl_Job_SetAdv, "Lbl_Job_SetAdv"),
                     Make(out Pic_Arrow2, "Pic_Arrow2")),
-                Filter(new System.Windows.Controls.Grid(), Lbl_Major_Set_MouseLeftButtonUp,
-                    Make(out Lbl_M_SetAdv, "Lbl_M_SetAdv"),
+                Filter(new System.Windows.Controls.DockPanel(), Lbl_Major_Set_MouseLeftButtonUp,
+                    Caption(Make(out Lbl_M_SetAdv, "Lbl_M_SetAdv"), "رشته تحصیلی"),
                     Make(out Lbl_Major_SetAdv, "Lbl_Major_SetAdv"),
                     Make(out Pic_Arrow3, "Pic_Arrow3")),
                 Make(out Lbl_G_SetAdv, "Lbl_G_SetAdv"),
                 Fill(new System.Windows.Controls.WrapPanel(),
-                    Make(out Rbtn_Female, "Rbtn_Female"),
-                    Make(out Rbtn_Male, "Rbtn_Male"),
-                    Make(out Rbtn_All, "Rbtn_All")),
-                Make(out Lbl_E_SetAdv, "Lbl_E_SetAdv"),
+                    Caption(Make(out Rbtn_Female, "Rbtn_Female"), "زن"),
+                    Caption(Make(out Rbtn_Male, "Rbtn_Male"), "مرد"),
+                    Caption(Make(out Rbtn_All, "Rbtn_All"), "همه")),
+                Caption(Make(out Lbl_E_SetAdv, "Lbl_E_SetAdv"), "ایمیل"),
                 Txt_Email_SetAdv,
                 Btn_Submit_SetAdv);
 
@@ -676,23 +689,22 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildAdvPageTab()
         {
-            // Inside this header Canvas the share-success Grid is a child like the icons. Its
-            // position depends on Canvas placement set elsewhere.
-            var header = Fill(Make(out APage_Header, "APage_Header"),
+            // Inside this header the share-success Grid stands in line with the icons.
+            var header = Header(out APage_Header, "APage_Header",
                 Make(out Lbl_Today_APage, "Lbl_Today_APage"),
                 Make(out Img_Logo_APage, "Img_Logo_APage"),
-                Clickable(out Pic_View_APage, "Pic_View_APage", Pic_View_APage_MouseLeftButtonUp),
-                Make(out Lbl_View_APage, "Lbl_View_APage"),
-                Clickable(out Pic_Fav_APage, "Pic_Fav_APage", Pic_Fav_APage_MouseLeftButtonUp),
-                Make(out Lbl_Fav_APage, "Lbl_Fav_APage"),
-                Clickable(out Pic_Share_APage, "Pic_Share_APage", Pic_Share_APage_MouseLeftButtonUp),
-                Make(out Lbl_Share_APage, "Lbl_Share_APage"),
+                Clickable(out Pic_View_APage, "Pic_View_APage", "ic_view.png", Pic_View_APage_MouseLeftButtonUp),
+                Caption(Make(out Lbl_View_APage, "Lbl_View_APage"), "مشاهده در سایت"),
+                Clickable(out Pic_Fav_APage, "Pic_Fav_APage", "ic_bookmark_off.png", Pic_Fav_APage_MouseLeftButtonUp),
+                Caption(Make(out Lbl_Fav_APage, "Lbl_Fav_APage"), "نشان کردن"),
+                Clickable(out Pic_Share_APage, "Pic_Share_APage", "ic_share.png", Pic_Share_APage_MouseLeftButtonUp),
+                Caption(Make(out Lbl_Share_APage, "Lbl_Share_APage"), "اشتراک گذاری"),
                 Fill(Make(out Grd_Success_CopyApage, "Grd_Success_CopyApage"),
                     Make(out Pic_Share_Apage, "Pic_Share_Apage"),
                     Make(out Lbl_Share_Apage, "Lbl_Share_Apage")),
-                Clickable(out Img_Back_APage, "Img_Back_APage", Img_Back_APage_MouseLeftButtonUp));
+                Clickable(out Img_Back_APage, "Img_Back_APage", "ic_back.png", Img_Back_APage_MouseLeftButtonUp));
 
-            Make(out Btn_Resume_APage, "Btn_Resume_APage");
+            Caption(Make(out Btn_Resume_APage, "Btn_Resume_APage"), "ارسال رزومه");
             Btn_Resume_APage.Click += Btn_Resume_APage_Click;
 
             // Contact details stack in Auto rows, with a separator panel after each entry, so
@@ -736,12 +748,12 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildYourTab()
         {
-            var header = Fill(Make(out Your_Header, "Your_Header"),
+            var header = Header(out Your_Header, "Your_Header",
                 Make(out Lbl_Today_Your, "Lbl_Today_Your"),
-                Clickable(out Lbl_Search_Your, "Lbl_Search_Your", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Your, "Lbl_Search_Your", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Your, "Img_Logo_Your"),
                 Make(out Lbl_Title_Your, "Lbl_Title_Your"),
-                Clickable(out Img_Back_Your, "Img_Back_Your", Img_Back_Your_MouseLeftButtonUp));
+                Clickable(out Img_Back_Your, "Img_Back_Your", "ic_back.png", Img_Back_Your_MouseLeftButtonUp));
 
             var filters = Fill(new System.Windows.Controls.WrapPanel(),
                 Filter(new System.Windows.Controls.DockPanel(), Lbl_State_Your_MouseLeftButtonUp, Make(out Lbl_State_Your, "Lbl_State_Your")),
@@ -765,22 +777,22 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildNewsTab()
         {
-            var header = Fill(Make(out News_Header, "News_Header"),
+            var header = Header(out News_Header, "News_Header",
                 Make(out Lbl_Today_News, "Lbl_Today_News"),
-                Clickable(out Lbl_Search_News, "Lbl_Search_News", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_News, "Lbl_Search_News", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_News, "Img_Logo_News"),
-                Clickable(out Img_Back_News, "Img_Back_News", Img_Back_News_MouseLeftButtonUp),
+                Clickable(out Img_Back_News, "Img_Back_News", "ic_back.png", Img_Back_News_MouseLeftButtonUp),
                 Make(out Lbl_Title_News, "Lbl_Title_News"));
 
             Make(out Btn_Emp_News, "Btn_Emp_News");
             Btn_Emp_News.Click += Btn_Emp_News_Click;
-            Btn_Emp_News.Content = Make(out Lbl_Emp, "Lbl_Emp");
+            Btn_Emp_News.Content = Caption(Make(out Lbl_Emp, "Lbl_Emp"), "اخبار استخدامی");
             Make(out Btn_Eme_News, "Btn_Eme_News");
             Btn_Eme_News.Click += Btn_Eme_News_Click;
-            Btn_Eme_News.Content = Make(out Lbl_Eme, "Lbl_Eme");
+            Btn_Eme_News.Content = Caption(Make(out Lbl_Eme, "Lbl_Eme"), "اخبار کارمندان");
             Make(out Btn_Wor_News, "Btn_Wor_News");
             Btn_Wor_News.Click += Btn_Wor_News_Click;
-            Btn_Wor_News.Content = Make(out Lbl_Wor, "Lbl_Wor");
+            Btn_Wor_News.Content = Caption(Make(out Lbl_Wor, "Lbl_Wor"), "اخبار کارگران");
 
             return BuildPage(out Tab_News, "Tab_News", out Pnl_News, "Pnl_News", Pnl_News_IsEnabledChanged,
                 header,
@@ -793,16 +805,19 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildFavoriteTab()
         {
-            var header = Fill(Make(out Fav_Header, "Fav_Header"),
+            var header = Header(out Fav_Header, "Fav_Header",
                 Make(out Lbl_Today_Fav, "Lbl_Today_Fav"),
-                Clickable(out Lbl_Search_Fav, "Lbl_Search_Fav", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Fav, "Lbl_Search_Fav", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Fav, "Img_Logo_Fav"),
                 Make(out Lbl_Title_Fav, "Lbl_Title_Fav"),
-                Clickable(out Img_Back_Fav, "Img_Back_Fav", Img_Back_Fav_MouseLeftButtonUp));
+                Clickable(out Img_Back_Fav, "Img_Back_Fav", "ic_back.png", Img_Back_Fav_MouseLeftButtonUp));
 
+            // The ads list opens first: Worker_RunWorkerCompleted_Fav shows the list whose label has
+            // the top border of 5 that Lbl_Adv_Fav_MouseLeftButtonUp gives the chosen one.
+            Caption(Clickable(out Lbl_Adv_Fav, "Lbl_Adv_Fav", Lbl_Adv_Fav_MouseLeftButtonUp), "آگهی ها").BorderThickness = new Thickness(0, 5, 0, 0);
             var switcher = Fill(new System.Windows.Controls.WrapPanel(),
-                Clickable(out Lbl_Adv_Fav, "Lbl_Adv_Fav", Lbl_Adv_Fav_MouseLeftButtonUp),
-                Clickable(out Lbl_News_Fav, "Lbl_News_Fav", Lbl_News_Fav_MouseLeftButtonUp));
+                Lbl_Adv_Fav,
+                Caption(Clickable(out Lbl_News_Fav, "Lbl_News_Fav", Lbl_News_Fav_MouseLeftButtonUp), "اخبار"));
 
             Make(out Scr_Adv_Items, "Scr_Adv_Items");
             Scr_Adv_Items.ScrollChanged += Scr_Adv_Items_ScrollChanged;
@@ -833,17 +848,20 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildContactTab()
         {
-            var header = Fill(Make(out Contact_Header, "Contact_Header"),
+            var header = Header(out Contact_Header, "Contact_Header",
                 Make(out Lbl_Today_Contact, "Lbl_Today_Contact"),
-                Clickable(out Lbl_Search_Contact, "Lbl_Search_Contact", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Contact, "Lbl_Search_Contact", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Contact, "Img_Logo_Contact"),
-                Clickable(out Img_Back_Contact, "Img_Back_Contact", Img_Back_Contact_MouseLeftButtonUp),
+                Clickable(out Img_Back_Contact, "Img_Back_Contact", "ic_back.png", Img_Back_Contact_MouseLeftButtonUp),
                 Make(out Lbl_Title_Contact, "Lbl_Title_Contact"));
 
             Make(out Rtxt_Text_Contact, "Rtxt_Text_Contact");
+            // Its Tag, which the focus handlers restore, is the empty text that the send button
+            // checks for.
+            Rtxt_Text_Contact.Tag = "";
             Rtxt_Text_Contact.GotFocus += Txt_Search_Enter;
             Rtxt_Text_Contact.LostFocus += Txt_Search_Leave;
-            Make(out Btn_Submit_Contact, "Btn_Submit_Contact");
+            Caption(Make(out Btn_Submit_Contact, "Btn_Submit_Contact"), "ارسال پیام");
             Btn_Submit_Contact.Click += Btn_Submit_Contact_Click;
 
             var body = Fill(new System.Windows.Controls.StackPanel(),
@@ -865,17 +883,18 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildBugTab()
         {
-            var header = Fill(Make(out Bug_Header, "Bug_Header"),
+            var header = Header(out Bug_Header, "Bug_Header",
                 Make(out Lbl_Today_Bug, "Lbl_Today_Bug"),
-                Clickable(out Lbl_Search_Bug, "Lbl_Search_Bug", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Bug, "Lbl_Search_Bug", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Bug, "Img_Logo_Bug"),
-                Clickable(out Img_Back_Bug, "Img_Back_Bug", Img_Back_Bug_MouseLeftButtonUp),
+                Clickable(out Img_Back_Bug, "Img_Back_Bug", "ic_back.png", Img_Back_Bug_MouseLeftButtonUp),
                 Make(out Lbl_Title_Bug, "Lbl_Title_Bug"));
 
             Make(out Rtxt_Message_Bug, "Rtxt_Message_Bug");
+            Rtxt_Message_Bug.Tag = "";
             Rtxt_Message_Bug.LostFocus += Txt_Search_Leave;
             Rtxt_Message_Bug.GotFocus += Txt_Search_Enter;
-            Make(out Btn_Sebd_Bug, "Btn_Sebd_Bug");
+            Caption(Make(out Btn_Sebd_Bug, "Btn_Sebd_Bug"), "ارسال گزارش");
             Btn_Sebd_Bug.Click += Btn_Sebd_Bug_Click;
 
             var body = Fill(new System.Windows.Controls.StackPanel(),
@@ -883,7 +902,7 @@ namespace BrabeTra.View
                 Rtxt_Message_Bug,
                 Btn_Sebd_Bug,
                 Make(out Lbl_Email, "Lbl_Email"),
-                Make(out Btn_Email, "Btn_Email"));
+                Caption(Make(out Btn_Email, "Btn_Email"), "ایمیل"));
 
             return BuildPage(out Tab_Bug, "Tab_Bug", out Pnl_Bug, "Pnl_Bug", Pnl_Bug_IsEnabledChanged,
                 header, body);
@@ -899,11 +918,11 @@ namespace BrabeTra.View
             Lbl_Seccess_BorderWeb.Child = Make(out Lbl_Succeess_Web, "Lbl_Succeess_Web");
 
             var toolbar = Fill(new System.Windows.Controls.WrapPanel(),
-                Clickable(out Img_Back_Web, "Img_Back_Web", Img_Back_Web_MouseLeftButtonUp),
-                Clickable(out Img_BackWard, "Img_BackWard", Img_BackWard_MouseLeftButtonUp),
-                Clickable(out Img_ForeWard, "Img_ForeWard", Img_ForeWard_MouseLeftButtonUp),
-                Clickable(out Img_Refresh, "Img_Refresh", Img_arrow_refresh_MouseLeftButtonUp),
-                Clickable(out Img_Share, "Img_Share", Img_arrow_Share_MouseLeftButtonUp),
+                Clickable(out Img_Back_Web, "Img_Back_Web", "ic_back.png", Img_Back_Web_MouseLeftButtonUp),
+                Clickable(out Img_BackWard, "Img_BackWard", "ic_backward.png", Img_BackWard_MouseLeftButtonUp),
+                Clickable(out Img_ForeWard, "Img_ForeWard", "ic_forward.png", Img_ForeWard_MouseLeftButtonUp),
+                Clickable(out Img_Refresh, "Img_Refresh", "ic_refresh.png", Img_arrow_refresh_MouseLeftButtonUp),
+                Clickable(out Img_Share, "Img_Share", "ic_share.png", Img_arrow_Share_MouseLeftButtonUp),
                 Fill(Make(out Grd_Success_CopyWeb, "Grd_Success_CopyWeb"), Lbl_Seccess_BorderWeb),
                 Make(out Lbl_Title_Web, "Lbl_Title_Web"));
 
@@ -925,14 +944,14 @@ namespace BrabeTra.View
         /// </summary>
         private System.Windows.Controls.TabItem BuildIntroTab()
         {
-            var header = Fill(Make(out Intro_Header, "Intro_Header"),
+            var header = Header(out Intro_Header, "Intro_Header",
                 Make(out Lbl_Today_Intro, "Lbl_Today_Intro"),
-                Clickable(out Lbl_Search_Intro, "Lbl_Search_Intro", Lbl_Search_Main_MouseLeftButtonUp),
+                Caption(Clickable(out Lbl_Search_Intro, "Lbl_Search_Intro", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
                 Make(out Img_Logo_Intro, "Img_Logo_Intro"),
-                Clickable(out Img_Back_Intro, "Img_Back_Intro", Img_Back_Contact_MouseLeftButtonUp),
+                Clickable(out Img_Back_Intro, "Img_Back_Intro", "ic_back.png", Img_Back_Contact_MouseLeftButtonUp),
                 Make(out Lbl_Title_Intro, "Lbl_Title_Intro"));
 
-            Make(out Btn_Submit_Intro, "Btn_Submit_Intro");
+            Caption(Make(out Btn_Submit_Intro, "Btn_Submit_Intro"), "کپی متن");
             Btn_Submit_Intro.Click += Btn_Submit_Intro_Click;
             Make(out Lbl_Seccess_Border, "Lbl_Seccess_Border");
             Lbl_Seccess_Border.Child = Make(out Lbl_Succeess_Intro, "Lbl_Succeess_Intro");
@@ -951,26 +970,60 @@ namespace BrabeTra.View
         /// handler, so clicking either one does the same thing. Hover handlers sit on the canvas,
         /// so moving between the icon and the label does not raise a leave.
         /// </summary>
-        private System.Windows.Controls.Canvas BuildMenuItem(out System.Windows.Controls.Canvas canvas, string canvasName, out Image image, string imageName, out System.Windows.Controls.Label label, string labelName, MouseButtonEventHandler click)
+        private System.Windows.Controls.Canvas BuildMenuItem(out System.Windows.Controls.Canvas canvas, string canvasName, out Image image, string imageName, out System.Windows.Controls.Label label, string labelName, string caption, MouseButtonEventHandler click)
         {
-            Make(out canvas, canvasName);
+            MenuEntry(out canvas, canvasName);
             canvas.MouseEnter += MenuItem_Enter;
             canvas.MouseLeave += MenuItem_Leave;
             // Canvas children with no Left or Top set both sit at the origin. Where they actually
             // appear depends on placement set elsewhere.
-            Fill(canvas, Clickable(out image, imageName, click), Clickable(out label, labelName, click));
+            Fill(canvas, Clickable(out image, imageName, click), Caption(Clickable(out label, labelName, click), caption));
             return canvas;
+        }
+
+        /// <summary>
+        /// A menu entry's Canvas. A Canvas takes no size from its children, so each entry gets one,
+        /// and its Auto row in StPnl_Menu then stacks it under the entry before.
+        /// </summary>
+        private static System.Windows.Controls.Canvas MenuEntry(out System.Windows.Controls.Canvas canvas, string name)
+        {
+            Make(out canvas, name);
+            canvas.Width = 160;
+            canvas.Height = 30;
+            return canvas;
+        }
+
+        /// <summary>
+        /// A page header: a Canvas of fixed height, so that the page below starts under it, with
+        /// the children side by side in a WrapPanel, so that they do not overlap.
+        /// </summary>
+        private static System.Windows.Controls.Canvas Header(out System.Windows.Controls.Canvas header, string name, params UIElement[] children)
+        {
+            Make(out header, name).Height = 40;
+            return Fill(header, Fill(new System.Windows.Controls.WrapPanel(), children));
+        }
+
+        /// <summary>
+        /// A "more" button of a home group. It shares the group's Grid cell with the list, so it
+        /// sits in the bottom corner at its own size instead of stretching over the rows.
+        /// </summary>
+        private static System.Windows.Controls.Button MoreButton(out System.Windows.Controls.Button button, string name, string caption)
+        {
+            Caption(Make(out button, name), caption);
+            button.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            button.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            return button;
         }
 
         /// <summary>
         /// The button's content is a Grid holding an image and a label that overlap in one cell.
         /// The handler is attached to Click, so keyboard activation of the button fires it too.
         /// </summary>
-        private static System.Windows.Controls.Button MainButton(out System.Windows.Controls.Button button, string buttonName, out System.Windows.Controls.Grid panel, string panelName, out Image image, string imageName, out System.Windows.Controls.Label label, string labelName, RoutedEventHandler click)
+        private static System.Windows.Controls.Button MainButton(out System.Windows.Controls.Button button, string buttonName, out System.Windows.Controls.Grid panel, string panelName, out Image image, string imageName, out System.Windows.Controls.Label label, string labelName, string caption, RoutedEventHandler click)
         {
             Make(out button, buttonName);
             button.Click += click;
-            Fill(Make(out panel, panelName), Make(out image, imageName), Make(out label, labelName));
+            Fill(Make(out panel, panelName), Make(out image, imageName), Caption(Make(out label, labelName), caption));
             button.Content = panel;
             return button;
         }
@@ -1008,6 +1061,34 @@ namespace BrabeTra.View
             Make(out element, name);
             element.MouseLeftButtonUp += click;
             return element;
+        }
+
+        /// <summary>
+        /// A clickable picture from src/Images. An Image takes its size from its Source, and with
+        /// none it is empty and no click reaches it, so it gets the picture and a size.
+        /// </summary>
+        private static Image Clickable(out Image image, string name, string picture, MouseButtonEventHandler click)
+        {
+            Clickable(out image, name, click);
+            image.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Images/" + picture));
+            image.Width = image.Height = 24;
+            return image;
+        }
+
+        /// <summary>
+        /// Gives a control its caption and returns it, so the call can stand where the control is
+        /// passed.
+        /// </summary>
+        private static T Caption<T>(T control, object caption) where T : System.Windows.Controls.ContentControl
+        {
+            control.Content = caption;
+            return control;
+        }
+
+        private static System.Windows.Controls.TextBlock Caption(System.Windows.Controls.TextBlock block, string caption)
+        {
+            block.Text = caption;
+            return block;
         }
 
         /// <summary>
