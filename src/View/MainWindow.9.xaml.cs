@@ -468,7 +468,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Main_Header, "Main_Header",
                 Make(out Lbl_Today_Main, "Lbl_Today_Main"),
-                Caption(Clickable(out Lbl_Search_Main, "Lbl_Search_Main", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Main, "Lbl_Search_Main"),
                 Make(out Img_Logo_main, "Img_Logo_main"));
 
             // Each filter is a Grid whose handler catches clicks anywhere on it through bubbling
@@ -568,7 +568,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Adv_Header, "Adv_Header",
                 Make(out Lbl_Today_Adv, "Lbl_Today_Adv"),
-                Caption(Clickable(out Lbl_Search_Adv, "Lbl_Search_Adv", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Adv, "Lbl_Search_Adv"),
                 Make(out Img_Logo_Adv, "Img_Logo_Adv"),
                 Make(out Lbl_Title_Adv, "Lbl_Title_Adv"),
                 Clickable(out Img_Back_Adv, "Img_Back_Adv", "ic_back.png", Img_Back_Adv_MouseLeftButtonUp));
@@ -593,7 +593,7 @@ namespace BrabeTra.View
         {
             var header = Header(out About_Header, "About_Header",
                 Make(out Lbl_Today_About, "Lbl_Today_About"),
-                Caption(Clickable(out Lbl_Search_About, "Lbl_Search_About", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_About, "Lbl_Search_About"),
                 Make(out Img_Logo_About, "Img_Logo_About"),
                 Clickable(out Img_Back_About, "Img_Back_About", "ic_back.png", Img_Back_About_MouseLeftButtonUp),
                 Make(out Lbl_Title_About, "Lbl_Title_About"));
@@ -611,7 +611,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Setting_Header, "Setting_Header",
                 Make(out Lbl_Today_Setting, "Lbl_Today_Setting"),
-                Caption(Clickable(out Lbl_Search_Setting, "Lbl_Search_Setting", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Setting, "Lbl_Search_Setting"),
                 Make(out Img_Logo_Setting, "Img_Logo_Setting"),
                 Clickable(out Img_Back_Setting_Copy, "Img_Back_Setting_Copy", "ic_back.png", Img_Back_Setting_MouseLeftButtonUp),
                 Make(out Lbl_Title_setting, "Lbl_Title_setting"));
@@ -646,7 +646,7 @@ namespace BrabeTra.View
         {
             var header = Header(out SetAv_Header, "SetAv_Header",
                 Make(out Lbl_Today_SetAdv, "Lbl_Today_SetAdv"),
-                Caption(Clickable(out Lbl_Search_SetAdv, "Lbl_Search_SetAdv", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_SetAdv, "Lbl_Search_SetAdv"),
                 Make(out Img_Logo_SetAdv, "Img_Logo_SetAdv"),
                 Clickable(out Img_Back_SetAdv, "Img_Back_SetAdv", "ic_back.png", Img_Back_SetAdv_MouseLeftButtonUp),
                 Make(out Lbl_Title_SetAdv, "Lbl_Title_SetAdv"));
@@ -750,7 +750,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Your_Header, "Your_Header",
                 Make(out Lbl_Today_Your, "Lbl_Today_Your"),
-                Caption(Clickable(out Lbl_Search_Your, "Lbl_Search_Your", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Your, "Lbl_Search_Your"),
                 Make(out Img_Logo_Your, "Img_Logo_Your"),
                 Make(out Lbl_Title_Your, "Lbl_Title_Your"),
                 Clickable(out Img_Back_Your, "Img_Back_Your", "ic_back.png", Img_Back_Your_MouseLeftButtonUp));
@@ -779,7 +779,7 @@ namespace BrabeTra.View
         {
             var header = Header(out News_Header, "News_Header",
                 Make(out Lbl_Today_News, "Lbl_Today_News"),
-                Caption(Clickable(out Lbl_Search_News, "Lbl_Search_News", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_News, "Lbl_Search_News"),
                 Make(out Img_Logo_News, "Img_Logo_News"),
                 Clickable(out Img_Back_News, "Img_Back_News", "ic_back.png", Img_Back_News_MouseLeftButtonUp),
                 Make(out Lbl_Title_News, "Lbl_Title_News"));
@@ -807,7 +807,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Fav_Header, "Fav_Header",
                 Make(out Lbl_Today_Fav, "Lbl_Today_Fav"),
-                Caption(Clickable(out Lbl_Search_Fav, "Lbl_Search_Fav", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Fav, "Lbl_Search_Fav"),
                 Make(out Img_Logo_Fav, "Img_Logo_Fav"),
                 Make(out Lbl_Title_Fav, "Lbl_Title_Fav"),
                 Clickable(out Img_Back_Fav, "Img_Back_Fav", "ic_back.png", Img_Back_Fav_MouseLeftButtonUp));
@@ -850,7 +850,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Contact_Header, "Contact_Header",
                 Make(out Lbl_Today_Contact, "Lbl_Today_Contact"),
-                Caption(Clickable(out Lbl_Search_Contact, "Lbl_Search_Contact", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Contact, "Lbl_Search_Contact"),
                 Make(out Img_Logo_Contact, "Img_Logo_Contact"),
                 Clickable(out Img_Back_Contact, "Img_Back_Contact", "ic_back.png", Img_Back_Contact_MouseLeftButtonUp),
                 Make(out Lbl_Title_Contact, "Lbl_Title_Contact"));
@@ -885,7 +885,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Bug_Header, "Bug_Header",
                 Make(out Lbl_Today_Bug, "Lbl_Today_Bug"),
-                Caption(Clickable(out Lbl_Search_Bug, "Lbl_Search_Bug", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Bug, "Lbl_Search_Bug"),
                 Make(out Img_Logo_Bug, "Img_Logo_Bug"),
                 Clickable(out Img_Back_Bug, "Img_Back_Bug", "ic_back.png", Img_Back_Bug_MouseLeftButtonUp),
                 Make(out Lbl_Title_Bug, "Lbl_Title_Bug"));
@@ -946,7 +946,7 @@ namespace BrabeTra.View
         {
             var header = Header(out Intro_Header, "Intro_Header",
                 Make(out Lbl_Today_Intro, "Lbl_Today_Intro"),
-                Caption(Clickable(out Lbl_Search_Intro, "Lbl_Search_Intro", Lbl_Search_Main_MouseLeftButtonUp), "جست و جو"),
+                SearchLabel(out Lbl_Search_Intro, "Lbl_Search_Intro"),
                 Make(out Img_Logo_Intro, "Img_Logo_Intro"),
                 Clickable(out Img_Back_Intro, "Img_Back_Intro", "ic_back.png", Img_Back_Contact_MouseLeftButtonUp),
                 Make(out Lbl_Title_Intro, "Lbl_Title_Intro"));
@@ -979,6 +979,14 @@ namespace BrabeTra.View
             // appear depends on placement set elsewhere.
             Fill(canvas, Clickable(out image, imageName, click), Caption(Clickable(out label, labelName, click), caption));
             return canvas;
+        }
+
+        /// <summary>
+        /// The search label of a page header. Every page's opens the search tab the same way.
+        /// </summary>
+        private System.Windows.Controls.Label SearchLabel(out System.Windows.Controls.Label label, string name)
+        {
+            return Caption(Clickable(out label, name, Lbl_Search_Main_MouseLeftButtonUp), "جست و جو");
         }
 
         /// <summary>
