@@ -288,6 +288,11 @@ namespace BrabeTra.View
                 back_pages[back_pages.Count - 1].Major = m_search;
                 back_pages[back_pages.Count - 1].search_text = search_text;
 
+                // A filter that is not chosen sends no code, even when an earlier search set one.
+                if (c_search == "") Params.city_search_code = "";
+                if (j_search == "") Params.job_search_code = "";
+                if (m_search == "") Params.major_search_code = "";
+
                 Load_Data_Search();
             }
             else

@@ -442,7 +442,7 @@ namespace BrabeTra.View
                 Params.job_search = state;
                 Params.major_search = state;
                 Params.city_search = state;
-                Params.job_search_code = Params.major_search_code = Params.city_search_code = Params.address = state;
+                Params.address = state;
             }
             catch (Exception ex)
             {
