@@ -701,8 +701,10 @@ namespace BrabeTra.View
                 Caption(Make(out Lbl_Share_APage, "Lbl_Share_APage"), "اشتراک گذاری"),
                 Fill(Make(out Grd_Success_CopyApage, "Grd_Success_CopyApage"),
                     Make(out Pic_Share_Apage, "Pic_Share_Apage"),
-                    Make(out Lbl_Share_Apage, "Lbl_Share_Apage")),
+                    Caption(Make(out Lbl_Share_Apage, "Lbl_Share_Apage"), "متن کپی شد")),
                 Clickable(out Img_Back_APage, "Img_Back_APage", "ic_back.png", Img_Back_APage_MouseLeftButtonUp));
+            // The copy notices start hidden, as the timer leaves them after their fade.
+            Grd_Success_CopyApage.Visibility = Visibility.Hidden;
 
             Caption(Make(out Btn_Resume_APage, "Btn_Resume_APage"), "ارسال رزومه");
             Btn_Resume_APage.Click += Btn_Resume_APage_Click;
@@ -915,7 +917,7 @@ namespace BrabeTra.View
         private System.Windows.Controls.TabItem BuildBrowserTab()
         {
             Make(out Lbl_Seccess_BorderWeb, "Lbl_Seccess_BorderWeb");
-            Lbl_Seccess_BorderWeb.Child = Make(out Lbl_Succeess_Web, "Lbl_Succeess_Web");
+            Lbl_Seccess_BorderWeb.Child = Caption(Make(out Lbl_Succeess_Web, "Lbl_Succeess_Web"), "متن کپی شد");
 
             var toolbar = Fill(new System.Windows.Controls.WrapPanel(),
                 Clickable(out Img_Back_Web, "Img_Back_Web", "ic_back.png", Img_Back_Web_MouseLeftButtonUp),
@@ -925,6 +927,7 @@ namespace BrabeTra.View
                 Clickable(out Img_Share, "Img_Share", "ic_share.png", Img_arrow_Share_MouseLeftButtonUp),
                 Fill(Make(out Grd_Success_CopyWeb, "Grd_Success_CopyWeb"), Lbl_Seccess_BorderWeb),
                 Make(out Lbl_Title_Web, "Lbl_Title_Web"));
+            Grd_Success_CopyWeb.Visibility = Visibility.Hidden;
 
             Make(out Web, "Web");
             // LoadCompleted and Navigated are both hooked on the same browser control.
@@ -954,12 +957,13 @@ namespace BrabeTra.View
             Caption(Make(out Btn_Submit_Intro, "Btn_Submit_Intro"), "کپی متن");
             Btn_Submit_Intro.Click += Btn_Submit_Intro_Click;
             Make(out Lbl_Seccess_Border, "Lbl_Seccess_Border");
-            Lbl_Seccess_Border.Child = Make(out Lbl_Succeess_Intro, "Lbl_Succeess_Intro");
+            Lbl_Seccess_Border.Child = Caption(Make(out Lbl_Succeess_Intro, "Lbl_Succeess_Intro"), "متن کپی شد");
 
             var body = Fill(new System.Windows.Controls.StackPanel(),
                 Make(out Lbl_Intro_Text, "Lbl_Intro_Text"),
                 Btn_Submit_Intro,
                 Fill(Make(out Grd_Success_Copy, "Grd_Success_Copy"), Lbl_Seccess_Border));
+            Grd_Success_Copy.Visibility = Visibility.Hidden;
 
             return BuildPage(out Tab_Intro, "Tab_Intro", out Pnl_Intro, "Pnl_Intro", Pnl_Intro_IsEnabledChanged,
                 header, body);
