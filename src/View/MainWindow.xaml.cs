@@ -103,20 +103,20 @@ namespace BrabeTra.View {
                         name = data[0].name;
                     }
                     loadPerson();
-                    // With no stored email there is no signed-in user, so nothing is fetched here.
-                    // The worker's completion handler is what switches to tab 5 for that case.
+                    // The worker also runs with no stored email. It then fetches only the settings,
+                    // and its completion handler switches to tab 5 so a new user can fill the profile.
+                    // The grids are hidden and the waiting icons shown while worker3 runs.
+                    // Worker3_RunWorkerCompleted_Start reverses this.
+                    Dgv_Imp.Visibility = Visibility.Hidden;
+                    Dgv_Rel.Visibility = Visibility.Hidden;
+                    Icon_rel.Visibility = Visibility.Visible;
+                    Icon_imp.Visibility = Visibility.Visible;
+                    worker3 = new BackgroundWorker();
+                    worker3.WorkerSupportsCancellation = true;
+                    worker3.DoWork += new DoWorkEventHandler(Worker3_DoWork_Start);
+                    worker3.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker3_RunWorkerCompleted_Start);
+                    worker3.RunWorkerAsync();
                     if (BrabeTra.Ext_Class.Params.email != "") {
-                        // The grids are hidden and the waiting icons shown while worker3 runs.
-                        // Worker3_RunWorkerCompleted_Start reverses this.
-                        Dgv_Imp.Visibility = Visibility.Hidden;
-                        Dgv_Rel.Visibility = Visibility.Hidden;
-                        Icon_rel.Visibility = Visibility.Visible;
-                        Icon_imp.Visibility = Visibility.Visible;
-                        worker3 = new BackgroundWorker();
-                        worker3.WorkerSupportsCancellation = true;
-                        worker3.DoWork += new DoWorkEventHandler(Worker3_DoWork_Start);
-                        worker3.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker3_RunWorkerCompleted_Start);
-                        worker3.RunWorkerAsync();
                         Pnl_Main.IsEnabled = true;
                     }
                     Pnl_DisConnect.Visibility = Visibility.Hidden;
