@@ -30,7 +30,7 @@ namespace BrabeTra.Tests
 
             Assert.Equal("<html><head><meta http-equiv='Content-Type' content='text/html;charset=UTF-8'><style>.p_content{color:red}</style></head>"
                 + "<body><div class=\"p_content\"><b>'\"#{*} 105%</b></div>"
-                + "<script> document.getElementsByTagName('a').href='javascript: void(0)'</script></body></html>", html);
+                + "<script> var links = document.getElementsByTagName('a'); for (var i = 0; i < links.length; i++) links[i].href='javascript: void(0)'</script></body></html>", html);
         }
 
         [Fact]

@@ -235,6 +235,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -323,6 +326,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -415,6 +421,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -519,6 +528,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -624,6 +636,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -714,6 +729,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -793,6 +811,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -896,7 +917,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
-
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -973,6 +996,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -1349,7 +1375,7 @@ namespace BrabeTra.DataBase
             string jobs = Params.jobs_code_set;
             string majors = Params.majors_code_set;
             string city = Params.city_code_set;
-            string condition = string.Format("&tbl=u&met=insert&os={0}&date={1}&version={2}&ostan={3}&job={4}&major={5}&email={6}&gender={7}&status={8}&time={9}", Encode(os), Encode(installDate), Encode(version), city, jobs, majors, Encode(email), Encode(gender), st, DateTime.Now.TimeOfDay);
+            string condition = string.Format("&tbl=u&met=insert&os={0}&date={1}&version={2}&ostan={3}&job={4}&major={5}&email={6}&gender={7}&status={8}&time={9}", Encode(os), Encode(installDate), Encode(version), city, jobs, majors, Encode(email), Encode(gender), st, Encode(installTime));
 
             return API_Execute(condition);
         }
@@ -1449,6 +1475,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -1530,6 +1559,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return null;
                 }
             }
             return result;
@@ -1592,6 +1624,9 @@ namespace BrabeTra.DataBase
                             Params.error = true;
                         }
                     }
+                    // A server error or a row that does not parse ends the call like a lost
+                    // connection, instead of asking again without end.
+                    return -1;
                 }
             }
             return result;

@@ -344,9 +344,9 @@ namespace BrabeTra.Ext_Class
                 // The picture path is the images folder joined with picname, and it is deleted
                 // before the dialog list is rewritten. If the rewrite then fails, the picture is
                 // already gone.
-                if (File.Exists(dir + picname))
+                if (File.Exists(dir + "/" + picname))
                 {
-                    File.Delete(dir + picname);
+                    File.Delete(dir + "/" + picname);
                 }
                 List<dialog> dialogs = Access.All_Dialog();
                 foreach (dialog item in dialogs)
@@ -506,9 +506,9 @@ namespace BrabeTra.Ext_Class
             try
             {
                 string dir = Params.data_path + "/Brabetra/Images";
-                if (File.Exists(dir + picname))
+                if (File.Exists(dir + "/" + picname))
                 {
-                    File.Delete(dir + picname);
+                    File.Delete(dir + "/" + picname);
                 }
                 List<push> pushs = Access.All_Push();
                 foreach (push item in pushs)
@@ -540,9 +540,8 @@ namespace BrabeTra.Ext_Class
 
 
         /// <summary>
-        /// This rewrites the settings with only 5 fields, which drops the sixth flag. Load_Setting
-        /// later reads it back as false. An empty settings file makes list[0] throw, and the catch
-        /// shows the message.
+        /// Rewrites the settings with the new interval in the first record, keeping the sixth
+        /// flag. An empty settings file makes list[0] throw, and the catch shows the message.
         /// </summary>
         public static void Edit_AutoUpdate(int update)
         {
@@ -554,7 +553,7 @@ namespace BrabeTra.Ext_Class
                 int i = 0;
                 foreach (setting item in list)
                 {
-                    datas[i] = "{" + string.Format("{0}|*{1}|*{2}|*{3}|*{4}", item.ID, item.notification, item.updt, item.auto_Run, item.count) + "}";
+                    datas[i] = "{" + string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}", item.ID, item.notification, item.updt, item.auto_Run, item.count, item.open) + "}";
                     i++;
                 }
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/setting.dll", datas);

@@ -628,17 +628,17 @@ namespace BrabeTra.Ext_Class
                     pic.Source = star;
                     Functions Fc_Dir = new Functions();
 
+                    bool fav_adv = adv;
                     if (!adv)
                     {
-                        // For a news row, a code containing 2 or 3 makes it stored as an ad. This
-                        // assigns the field, so it also changes which tab this row's Adv_Click
-                        // opens from then on.
+                        // For a news row, a code containing 2 or 3 makes it stored as an ad. Only
+                        // the favourite changes, so this row's Adv_Click still opens the news tab.
                         if (code_FInt.Contains("2") || code_FInt.Contains("3")){
-                            adv = true;
+                            fav_adv = true;
                         }
                     }
                     
-                    Access.AddFave(add_FInt, title_FInt, param_FInt, adv, date_FInt);
+                    Access.AddFave(add_FInt, title_FInt, param_FInt, fav_adv, date_FInt);
                 }
                 else
                 {

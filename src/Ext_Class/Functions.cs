@@ -82,12 +82,12 @@ namespace BrabeTra.Ext_Class
                 }
 
                 string basePath = Path.GetFullPath(path);
-                // The target is resolved to a full path and must still lie under the image folder,
-                // so a name carrying ".." or a rooted path cannot write elsewhere. The case is
-                // ignored as Windows paths are. On a mismatch the streams are closed and nothing
+                // The target is resolved to a full path and must still lie inside the image
+                // folder, so a name carrying ".." or a rooted path cannot write elsewhere. The case
+                // is ignored as Windows paths are. On a mismatch the streams are closed and nothing
                 // is written.
-                string targetPath = Path.GetFullPath(path + file_name);
-                if (!targetPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+                string targetPath = Path.GetFullPath(path + "/" + file_name);
+                if (!targetPath.StartsWith(basePath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     responseStream.Close();
                     response.Close();
@@ -163,7 +163,7 @@ namespace BrabeTra.Ext_Class
             }
 
             string header = @"<html><head><meta http-equiv='Content-Type' content='text/html;charset=UTF-8'><style>" + Params.style_web + "</style></head>";
-            string script = "<script> document.getElementsByTagName('a').href='javascript: void(0)'</script>";
+            string script = "<script> var links = document.getElementsByTagName('a'); for (var i = 0; i < links.length; i++) links[i].href='javascript: void(0)'</script>";
 
             return header + "<body><div class=" + '"' + "p_content" + '"' + ">" + text + "</div>" + script+"</body></html>";
         }
@@ -216,7 +216,7 @@ namespace BrabeTra.Ext_Class
 
         public void SetLang_English()
         {
-            System.Windows.Forms.InputLanguage.CurrentInputLanguage = System.Windows.Forms.InputLanguage.FromCulture(new System.Globalization.CultureInfo("en"));
+            System.Windows.Forms.InputLanguage.CurrentInputLanguage = System.Windows.Forms.InputLanguage.FromCulture(new System.Globalization.CultureInfo("en-US"));
         }
     }
 }

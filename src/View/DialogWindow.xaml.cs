@@ -39,14 +39,12 @@ namespace BrabeTra.View
             // Runs before the empty check, so Download_File is also called when there is no
             // picture.
             fun.Download_File(picname);
-            // The file name is appended directly to this folder path with no separator, so picname
-            // is expected to begin with one.
             string path = Params.data_path + "/Brabetra" + "/Images";
             if (picname != "")
             {
                 BitmapImage img = new BitmapImage();
                 img.BeginInit();
-                img.UriSource = new Uri(path + picname);
+                img.UriSource = new Uri(path + "/" + picname);
                 img.EndInit();
                 Img_Dialog.Source = img;
             }

@@ -39,19 +39,18 @@ namespace BrabeTra.View
             Params.push_link = "";
             if (code != -1)
             {
-                // A null result returns before the timer starts, so the popup neither fades nor
-                // closes by itself.
+                // A null result leaves only the title, and the timer below still starts, so the
+                // popup fades and closes as any other.
                 var r = rep.Push(code);
-                if (r == null)
+                if (r != null)
                 {
-                    return;
+                    text = r[0].matn;
+                    pAddress = r[0].address;
+                    bAddress = r[0].btnLink;
+                    btn = r[0].btnText;
+                    s = r[0].status;
+                    picname = r[0].pic;
                 }
-                text = r[0].matn;
-                pAddress = r[0].address;
-                bAddress = r[0].btnLink;
-                btn = r[0].btnText;
-                s = r[0].status;
-                picname = r[0].pic;
             }
             Lbl_Title2.Text = t;
             Top = SystemParameters.PrimaryScreenHeight - this.Height - 50;

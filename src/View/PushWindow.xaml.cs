@@ -57,7 +57,7 @@ namespace BrabeTra.View
             {
                 BitmapImage img = new BitmapImage();
                 img.BeginInit();
-                img.UriSource = new Uri(path+picname);
+                img.UriSource = new Uri(path + "/" + picname);
                 img.EndInit();
                 Img_Push.Source = img;
             }

@@ -27,9 +27,9 @@ namespace BrabeTra.View
                 if (File.Exists(Params.data_path + "/Brabetra/Content/setting.dll")) {
                     Access.EditNotyAccess(true);
                 }
-                // Close() does not stop the constructor, so InitializeComponent and the timer
-                // below still run for the second copy.
-                Close(); 
+                // The second copy ends here, before its timer can open a main window.
+                Application.Current.Shutdown();
+                return;
             }
             InitializeComponent();
 
