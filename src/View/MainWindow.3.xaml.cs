@@ -385,10 +385,9 @@ namespace BrabeTra.View
                             var q = rep.all_Major(adv_page_title);
 
 
-                            // This takes the first match without checking the count. An empty
-                            // result throws inside DoWork, and BackgroundWorker reports that
-                            // through e.Error.
-                            adv_items_adv = rep.Advs_major(q[0].majorCode, start_adv).ToList();
+                            // A title that names no field of study either leaves the list empty.
+                            if (q != null && q.Count != 0)
+                                adv_items_adv = rep.Advs_major(q[0].majorCode, start_adv).ToList();
 
                         }
                         else
@@ -414,7 +413,8 @@ namespace BrabeTra.View
                 else
                 {
                     var p = rep.all_provinces(adv_page_title);
-                    if (p != null)
+                    // A title that names no province leaves the list empty.
+                    if (p != null && p.Count != 0)
                     {
                         adv_items_adv = rep.Advs_city(p[0].pCode, start_adv).ToList();
                     }
@@ -685,14 +685,9 @@ namespace BrabeTra.View
                                     Access.AddAdvCach(item.link, item.title, "", true, list[0].adDate);
                                 }
                             }
-                            // Paging here follows the size of the important list. rep.Important
-                            // takes no offset, so the same list comes back on every call.
-                            start_adv += 20;
-                            if (iadv.Count < 20)
-                        {
+                            // rep.Important takes no offset and gives the whole list at once, so
+                            // the list ends here and scrolling asks for nothing more.
                             start_adv = -1;
-
-                        }
                         }
                         else
                         {
@@ -1038,7 +1033,8 @@ namespace BrabeTra.View
                                     majors_APage.Clear();
                                     break;
                                 }
-                                cities_APage.Add(rep.Province_Code(list[i]).ToList()[0].pTitle);
+                                var city = rep.Province_Code(list[i]).ToList();
+                                if (city.Count != 0) cities_APage.Add(city[0].pTitle);
 
                             }
 
@@ -1055,7 +1051,8 @@ namespace BrabeTra.View
                                     majors_APage.Clear();
                                     break;
                                 }
-                                majors_APage.Add(rep.Major_Code(list[i]).ToList()[0].majorTitle);
+                                var major = rep.Major_Code(list[i]).ToList();
+                                if (major.Count != 0) majors_APage.Add(major[0].majorTitle);
 
                             }
 
@@ -1072,7 +1069,8 @@ namespace BrabeTra.View
                                     majors_APage.Clear();
                                     break;
                                 }
-                                jobs_APage.Add(rep.Jobs_Code(list[i]).ToList()[0].jobTitle);
+                                var job = rep.Jobs_Code(list[i]).ToList();
+                                if (job.Count != 0) jobs_APage.Add(job[0].jobTitle);
 
                             }
 
@@ -1083,8 +1081,8 @@ namespace BrabeTra.View
             }
             catch (Exception e1)
             {
-                // Any failure, including a code with no match, is reported as a lost connection by
-                // clearing the shared flag.
+                // Any failure, such as a lookup that gets no answer, is reported as a lost
+                // connection by clearing the shared flag. A code with no match is skipped above.
                 Params.connect = false;
             }
 

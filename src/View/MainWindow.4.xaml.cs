@@ -343,6 +343,8 @@ namespace BrabeTra.View
             {
                 Params.connect = false;
             }
+            // A load that a newer one cancelled meanwhile reports it, so its page is not added.
+            e.Cancel = (sender as BackgroundWorker).CancellationPending;
         }
 
         private void Worker_RunWorkerCompleted_Search(object sender, RunWorkerCompletedEventArgs e)
@@ -383,7 +385,9 @@ namespace BrabeTra.View
 
                     }
 
-                    adv_items_search.Clear();
+                    // A cancelled load leaves the list to the load that replaced it.
+                    if (!e.Cancelled)
+                        adv_items_search.Clear();
                 }));
 
             if (!e.Cancelled)
@@ -756,6 +760,10 @@ namespace BrabeTra.View
                 // worker then sends it with the user update.
                 email_timer = Params.email;
 
+                // As in search, a load that is still running is cancelled before the next starts.
+                if (worker != null && worker.IsBusy)
+                    worker.CancelAsync();
+
                 worker = new BackgroundWorker();
                 worker.WorkerSupportsCancellation = true;
                 worker.DoWork += Worker_DoWork_Your;
@@ -790,7 +798,8 @@ namespace BrabeTra.View
                     Params.connect = false;
                 }
             }
-
+            // A load that a newer one cancelled meanwhile reports it, so its page is not added.
+            e.Cancel = worker.CancellationPending;
         }
 
         private void Worker_RunWorkerCompleted_Your(object sender, RunWorkerCompletedEventArgs e)
@@ -798,7 +807,8 @@ namespace BrabeTra.View
             Dispatcher.BeginInvoke(new Action(
                 delegate
                 {
-                    if (adv_items_your == null || !Params.connect)
+                    // A failure outside the worker's try, such as the new-ads count, counts as one too.
+                    if (e.Error != null || adv_items_your == null || !Params.connect)
                     {
                         Show_DisConnect();
                         return;

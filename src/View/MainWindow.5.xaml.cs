@@ -453,9 +453,10 @@ namespace BrabeTra.View
 
         private void Btn_Submit_Set_Click(object sender, RoutedEventArgs e)
         {
-            // The interval must be 120 to 999 seconds. Anything outside that is reset to 120.
-            // int.Parse throws on non-numeric text.
-            if (int.Parse(NumUD_Set.Text) < 120 || int.Parse(NumUD_Set.Text) > 999)
+            // The interval must be 120 to 999 seconds. Anything outside that, or text that is not a
+            // number, is reset to 120.
+            int interval;
+            if (!int.TryParse(NumUD_Set.Text, out interval) || interval < 120 || interval > 999)
             {
                 NumUD_Set.Text = Convert.ToString(120);
                 MessageBox.Show("لطفا زمان به روزرسانی را بین 120 تا 999 ثانیه وارد نمایید", "خطا", MessageBoxButton.OK, MessageBoxImage.Hand);
