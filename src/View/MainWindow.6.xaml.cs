@@ -320,6 +320,8 @@ namespace BrabeTra.View
         {
             if (fun.Connection() == true)
                 set_checking = rep.setting().ToList();
+            // A check that a newer one replaced reports it, so its completion does not navigate.
+            e.Cancel = (sender as BackgroundWorker).CancellationPending;
         }
         private void Worker_RunWorkerCompleted_Web(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -613,8 +615,9 @@ namespace BrabeTra.View
                                 // the worker reads them.
                                 email_timer = BrabeTra.Ext_Class.Params.email;
                                 show_update = (bool)Chb_Noti_Set.IsChecked;
-                                dia_timer.Clear();
-                                noti_timer.Clear();
+                                // A failed update leaves these null, and the next one still starts.
+                                dia_timer?.Clear();
+                                noti_timer?.Clear();
                                 // -1 marks that no count of new ads has arrived yet.
                                 new_adv = -1;
 
@@ -741,8 +744,7 @@ namespace BrabeTra.View
                 timer_zero = false;
             }));
 
-            if (worker != null)
-                worker.Dispose();
+            (sender as BackgroundWorker).Dispose();
         }
 
         /*دریافت اطلاعات به روزرسانی از سرور در پس زمینه*/
@@ -766,12 +768,17 @@ namespace BrabeTra.View
                         return;
                     }
 
-                    Params.userID = found[0].userID;
-                    List<online> onlines = rep.Check_Online(date, hour, Params.userID);
-                    // A null result skips the insert; an empty list means this hour has no online
-                    // record yet, so one is added.
-                    if (onlines != null && onlines.Count == 0)
-                        rep.Add_Online(date, hour, Params.userID);
+                    // A user that the server does not know gets no online record; the rest of the
+                    // update still runs.
+                    if (found.Count != 0)
+                    {
+                        Params.userID = found[0].userID;
+                        List<online> onlines = rep.Check_Online(date, hour, Params.userID);
+                        // A null result skips the insert; an empty list means this hour has no
+                        // online record yet, so one is added.
+                        if (onlines != null && onlines.Count == 0)
+                            rep.Add_Online(date, hour, Params.userID);
+                    }
                 }
 
                 if (show_update == true)

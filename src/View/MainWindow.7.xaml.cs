@@ -109,14 +109,16 @@ namespace BrabeTra.View
             // The Run key under HKCU starts the value's path at the user's login. The value name
             // is the assembly name, so enabling twice overwrites one entry. DeleteValue with false
             // does not throw when the value is absent.
-            RegistryKey key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-            if (Chb_AutoStart_Set.IsChecked == true)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true))
             {
-                key.SetValue(Assembly.GetExecutingAssembly().GetName().Name, Assembly.GetExecutingAssembly().Location);
-            }
-            else
-            {
-                key.DeleteValue(Assembly.GetExecutingAssembly().GetName().Name, false);
+                if (Chb_AutoStart_Set.IsChecked == true)
+                {
+                    key.SetValue(Assembly.GetExecutingAssembly().GetName().Name, Assembly.GetExecutingAssembly().Location);
+                }
+                else
+                {
+                    key.DeleteValue(Assembly.GetExecutingAssembly().GetName().Name, false);
+                }
             }
         }
         private void NotificationWindow_Closed(object sender, EventArgs e)
@@ -389,6 +391,8 @@ namespace BrabeTra.View
             {
                 set_checking = rep.setting().ToList();
             }
+            // A check that a newer one replaced reports it, so only the newest one reloads.
+            e.Cancel = (sender as BackgroundWorker).CancellationPending;
         }
         private void Worker_RunWorkerCompleted_Checking(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -396,7 +400,7 @@ namespace BrabeTra.View
             // Window_Loaded. Otherwise the countdown is reset to 100.
             this.Dispatcher.BeginInvoke((Action)(() =>
                  {
-                     if (set_checking.Count != 0)
+                     if (!e.Cancelled && set_checking.Count != 0)
                      {
                          Params.connect = true;
                          still_notconnect = false;
@@ -629,7 +633,9 @@ namespace BrabeTra.View
                 }
                 else
                 {
+                    // An empty saved filter also empties the one that a later search left set.
                     Lbl_State_Search.Text = "انتخاب نشده";
+                    c_search = Params.city_search_code = "";
                 }
                 if (back_pages[lenght - 1].Job != "")
                 {
@@ -638,6 +644,7 @@ namespace BrabeTra.View
                 else
                 {
                     Lbl_Job_Search.Text = "انتخاب نشده";
+                    j_search = Params.job_search_code = "";
                 }
                 if (back_pages[lenght - 1].Major != "")
                 {
@@ -646,6 +653,7 @@ namespace BrabeTra.View
                 else
                 {
                     Lbl_Major_Search.Text = "انتخاب نشده";
+                    m_search = Params.major_search_code = "";
                 }
                 if (back_pages[lenght - 1].search_text != "")
                 {
@@ -654,6 +662,7 @@ namespace BrabeTra.View
                 else
                 {
                     Txt_Search.Text = "جست و جو کنید ....";
+                    search_text = "";
                 }
                 connect = fun.Connection();
                 Pnl_Items_Search.Children.Clear();

@@ -235,6 +235,7 @@ namespace BrabeTra.View
             catch (Exception exp)
             {
                 string text_err = exp.Message;
+                MessageBox.Show(text_err);
             }
         }
         /// <summary>
@@ -309,6 +310,7 @@ namespace BrabeTra.View
             catch (Exception exp)
             {
                 string text_err = exp.Message;
+                MessageBox.Show(text_err);
             }
         }
 
@@ -321,7 +323,6 @@ namespace BrabeTra.View
             #region Notify Init
             try
             {
-                Diff_NewAdv = 0;
                 var data = Access.Load_Setting();
 
                 #region a
@@ -337,7 +338,8 @@ namespace BrabeTra.View
                 }
                 #endregion
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/setting.dll", lines);
-
+                // Cleared only once the new baseline is stored.
+                Diff_NewAdv = 0;
             }
             catch (Exception exp)
             {

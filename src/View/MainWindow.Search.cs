@@ -190,9 +190,8 @@ namespace BrabeTra.View
                     // navigates only if Worker_DoWork_Web has added something to it, so stale
                     // entries from an earlier run would otherwise trigger navigation.
                     set_checking.Clear();
-                    // A worker that is still running is asked to cancel and then replaced. Because
-                    // the old worker's completion handler still refers to the field worker, it
-                    // ends up disposing the new instance.
+                    // A worker that is still running is asked to cancel and then replaced, so its
+                    // completion handler does not navigate.
                     if (worker != null && worker.IsBusy)
                     {
                         worker.CancelAsync();
@@ -219,14 +218,13 @@ namespace BrabeTra.View
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (set_checking.Count != 0)
+                if (!e.Cancelled && set_checking.Count != 0)
                 {
                     Web.Navigate("http://kar.jobportal.example/karjoo/resume");
                 }
             }));
-            // This disposes whatever worker the field refers to at this moment, which may be a
-            // newer worker than the one that raised this event.
-            worker.Dispose();
+            // The worker that raised this event is disposed, not a newer one in the field.
+            (sender as BackgroundWorker).Dispose();
         }
 
         /// <summary>
@@ -324,12 +322,12 @@ namespace BrabeTra.View
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (set_checking.Count != 0)
+                if (!e.Cancelled && set_checking.Count != 0)
                 {
                     Web.Navigate("https://jobportal.example/%D8%AF%D8%B1%D8%AC-%D8%A2%DA%AF%D9%87%DB%8C-%D8%A7%D8%B3%D8%AA%D8%AE%D8%AF%D8%A7%D9%85/");
                 }
             }));
-            worker.Dispose();
+            (sender as BackgroundWorker).Dispose();
         }
 
         private void Lbl_COntact_Item_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

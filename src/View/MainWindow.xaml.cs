@@ -53,7 +53,7 @@ namespace BrabeTra.View {
         /// <summary>
         /// Runs once when the window loads. The connection state decides whether the cached contact
         /// details are shown and the background refresh starts, or the disconnected panel is shown.
-        /// Any exception sets still_notconnect, and the countdown timer still starts afterwards.
+        /// Any exception shows the disconnected panel, and the countdown timer still starts afterwards.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e) {
             try {
@@ -145,6 +145,7 @@ namespace BrabeTra.View {
             } catch (Exception ex) {
                 string x = ex.Message;
                 still_notconnect = true;
+                Show_DisConnect();
             }
             // NumUD_Set.Text must hold an integer. int.Parse throws outside the try block, so a
             // non-numeric value would escape this handler.
@@ -286,10 +287,10 @@ namespace BrabeTra.View {
                         if (MainTab.SelectedIndex != back_pages[x - 1].TabIndex) {
                             back_pages.Add(new Back(MainTab.SelectedIndex, BrabeTra.Ext_Class.Params.title_adv, "", "", "", "", -1, -1, ""));
                         }
-                        // This compares the entry before the one just added. The VIP menu item is
+                        // This reads the newest entry, the one for this tab. The VIP menu item is
                         // highlighted only when the advert list was opened with the special-ads
                         // title and is not already marked.
-                        if (back_pages[x - 1].Title_Adv == "آگهی های ویژه" && !this.Cnv_VIP_MenuItem.Name.Contains("_click")) {
+                        if (back_pages[back_pages.Count - 1].Title_Adv == "آگهی های ویژه" && !this.Cnv_VIP_MenuItem.Name.Contains("_click")) {
                             Disable_MenuItem();
                             this.Cnv_VIP_MenuItem.Background = new SolidColorBrush(Color.FromRgb(192, 192, 192));
                             this.Cnv_VIP_MenuItem.Name += "_click";
@@ -577,7 +578,7 @@ namespace BrabeTra.View {
         /// </summary>
         private void Worker_RunWorkerCompleted_WebHome(object sender, RunWorkerCompletedEventArgs e) {
             Dispatcher.BeginInvoke(new Action(() => {
-                if (set_checking.Count != 0) {
+                if (!e.Cancelled && set_checking.Count != 0) {
                     Web.Navigate("https://jobsite.example");
                 }
             }));
