@@ -662,9 +662,20 @@ namespace BrabeTra.View
                             foreach (var item in iadv)
                             {
                                 var list = rep.Adv_Info(item.link);
+                                // A lookup that gets no answer ends the list as a lost connection.
+                                if (list == null)
+                                {
+                                    Show_DisConnect();
+                                    break;
+                                }
                                 if (list.Count == 0)
                                 {
                                     var news = rep.News_Link(item.link);
+                                    if (news == null)
+                                    {
+                                        Show_DisConnect();
+                                        break;
+                                    }
                                     if (news.Count == 0)
                                     {
                                         // When the link matches neither an ad nor a news entry,

@@ -289,8 +289,9 @@ namespace BrabeTra.View
                 Web.Visibility = Visibility.Hidden;
                 Pic_Wait_Web.Visibility = Visibility.Visible;
 
-                // The result of this call is not used afterwards in the code shown.
-                List<important> nots = rep.Important(Params.address).ToList();
+                // The result of this call is not used afterwards in the code shown, and a null one
+                // (no answer) is left to the web check below.
+                var nots = rep.Important(Params.address);
 
                 Lbl_Title_Web.Text = Params.title_web;
                 set_checking.Clear();
