@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Windows;
 using BrabeTra.DataBase.UserData;
 
@@ -147,7 +146,6 @@ namespace BrabeTra.DataBase
             {
                 if (!fun.Connection()) return null;
 
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -227,7 +225,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -270,10 +267,7 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
-                MyWebRequest.Timeout = 60000;
-
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
                 MyWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -318,7 +312,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -359,7 +352,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Method = "GET";
                 MyWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -413,7 +405,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -454,7 +445,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Method = "GET";
                 MyWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -520,7 +510,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -562,7 +551,6 @@ namespace BrabeTra.DataBase
             {
                 if (!fun.Connection()) return null;
 
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -628,7 +616,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -667,7 +654,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -721,7 +707,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -754,7 +739,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -803,7 +787,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -844,7 +827,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -909,7 +891,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -939,7 +920,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -988,7 +968,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -1038,7 +1017,7 @@ namespace BrabeTra.DataBase
             if (result != null && result.Count != 0)
             {
                 Params.email = result[0].email;
-                string city = Province_Code((result[1].ostan).ToString())[0].pTitle;
+                string city = Province_Code(result[1].ostan)[0].pTitle;
                 string[] jobs_code = result[1].shoghl.Split(new char[] { ',' });
                 string[] majors_code = result[1].reshte.Split(new char[] { ',' });
 
@@ -1107,21 +1086,20 @@ namespace BrabeTra.DataBase
                      new UserData.person(1, result[0].email,city,jobs_title,majors_title,result[0].jensiat,result[0].userID),
                      new UserData.person(2, result[0].email,result[1].ostan,jobs_title_code,majors_title_code,result[0].jensiat ,result[0].userID)
                     };
-                    string[] Report = new string[persons.Count];
+                    string[] lines = new string[persons.Count];
                     int Index = 0;
-                    foreach (UserData.person Industry in persons)
+                    foreach (UserData.person p in persons)
                     {
-                        Report[Index] = '{' +
-                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, Industry.email,
-                                            Industry.ostan, Industry.shoghl, Industry.reshte,Industry.jensiat,Industry.userID)
+                        lines[Index] = '{' +
+                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, p.email,
+                                            p.ostan, p.shoghl, p.reshte,p.jensiat,p.userID)
                                         + '}';
                         ++Index;
                     }
-                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", Report);
+                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", lines);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string sms = ex.Message;
                 }
             }
         }
@@ -1130,7 +1108,7 @@ namespace BrabeTra.DataBase
             List<person> result = Access.Load_Person();
             if (result != null && result.Count != 0)
             {
-                string city = Province_Code((result[1].ostan).ToString())[0].pTitle;
+                string city = Province_Code(result[1].ostan)[0].pTitle;
                 Params.city = city;
                 Params.city_code = result[1].ostan;
 
@@ -1142,21 +1120,20 @@ namespace BrabeTra.DataBase
                      new UserData.person(1, result[0].email,city,result[0].shoghl,result[0].reshte,result[0].jensiat , result[0].userID),
                      new UserData.person(2, result[0].email,result[1].ostan,result[1].shoghl,result[1].reshte ,result[0].jensiat, result[0].userID)
                     };
-                    string[] Report = new string[persons.Count];
+                    string[] lines = new string[persons.Count];
                     int Index = 0;
-                    foreach (UserData.person Industry in persons)
+                    foreach (UserData.person p in persons)
                     {
-                        Report[Index] = '{' +
-                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, Industry.email,
-                                            Industry.ostan, Industry.shoghl, Industry.reshte, Industry.jensiat, Industry.userID)
+                        lines[Index] = '{' +
+                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, p.email,
+                                            p.ostan, p.shoghl, p.reshte, p.jensiat, p.userID)
                                         + '}';
                         ++Index;
                     }
-                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", Report);
+                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", lines);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string sms = ex.Message;
                 }
             }
         }
@@ -1202,21 +1179,20 @@ namespace BrabeTra.DataBase
                      new UserData.person(1, result[0].email,result[0].ostan,jobs_title,result[0].reshte,result[0].jensiat,result[0].userID),
                      new UserData.person(2, result[0].email,result[1].ostan,jobs_title_code,result[1].reshte,result[0].jensiat,result[0].userID)
                     };
-                    string[] Report = new string[persons.Count];
+                    string[] lines = new string[persons.Count];
                     int Index = 0;
-                    foreach (UserData.person Industry in persons)
+                    foreach (UserData.person p in persons)
                     {
-                        Report[Index] = '{' +
-                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, Industry.email,
-                                            Industry.ostan, Industry.shoghl, Industry.reshte, Industry.jensiat, Industry.userID)
+                        lines[Index] = '{' +
+                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, p.email,
+                                            p.ostan, p.shoghl, p.reshte, p.jensiat, p.userID)
                                         + '}';
                         ++Index;
                     }
-                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", Report);
+                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", lines);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string sms = ex.Message;
                 }
             }
         }
@@ -1261,21 +1237,20 @@ namespace BrabeTra.DataBase
                      new UserData.person(1, result[0].email,result[0].ostan,result[0].shoghl,majors_title,result[0].jensiat,result[0].userID),
                      new UserData.person(2, result[0].email,result[1].ostan,result[1].shoghl,majors_title_code, result[0].jensiat ,result[0].userID)
                     };
-                    string[] Report = new string[persons.Count];
+                    string[] lines = new string[persons.Count];
                     int Index = 0;
-                    foreach (UserData.person Industry in persons)
+                    foreach (UserData.person p in persons)
                     {
-                        Report[Index] = '{' +
-                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, Industry.email,
-                                            Industry.ostan, Industry.shoghl, Industry.reshte, Industry.jensiat, Industry.userID)
+                        lines[Index] = '{' +
+                                        string.Format("{0}|*{1}|*{2}|*{3}|*{4}|*{5}|*{6}", 1, p.email,
+                                            p.ostan, p.shoghl, p.reshte, p.jensiat, p.userID)
                                         + '}';
                         ++Index;
                     }
-                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", Report);
+                    File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", lines);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string sms = ex.Message;
                 }
             }
         }
@@ -1417,8 +1392,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                response = "null";
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -1467,7 +1440,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -1503,7 +1475,6 @@ namespace BrabeTra.DataBase
             while (response == "null")
             {
                 if (!fun.Connection()) return null;
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -1551,7 +1522,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else
@@ -1577,7 +1547,6 @@ namespace BrabeTra.DataBase
             {
                 if (!fun.Connection()) return -1;
 
-                Encoding utf8 = new UTF8Encoding();
                 var MyWebRequest = (HttpWebRequest)WebRequest.Create(Api + condition);
                 MyWebRequest.Timeout = 60000;
                 MyWebRequest.Method = "GET";
@@ -1616,7 +1585,6 @@ namespace BrabeTra.DataBase
                         }
                         else if (ex.Message.Contains("500"))
                         {
-                            string sms = ex.Message;
                             Params.error = true;
                         }
                         else

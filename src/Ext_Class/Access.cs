@@ -63,10 +63,10 @@ namespace BrabeTra.Ext_Class
             if (content != "")
             {
                 string[] data_set = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (string data_person in data_set)
+                foreach (string record in data_set)
                 {
 
-                    string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
+                    string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
                     // Five-field records are read with the sixth flag set to false. Records with
                     // any other field count are skipped without an error.
                     if (data.Count() == 5)
@@ -103,9 +103,8 @@ namespace BrabeTra.Ext_Class
 
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/setting.dll", datas);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string Error = ex.Message;
             }
         }
 
@@ -117,7 +116,7 @@ namespace BrabeTra.Ext_Class
                 List<favorite> favorites = All_Fav();
                 // IDs continue from the last record's ID rather than the largest one. An empty
                 // list starts at 1, and a list whose last ID is 5 gets 6 next.
-                if (((int)favorites.Count) == 0)
+                if (favorites.Count == 0)
                 {
                     // int.Parse throws on a non-numeric code, and the catch then shows the message
                     // and writes nothing.
@@ -189,10 +188,10 @@ namespace BrabeTra.Ext_Class
             {
 
                 // The lookup reloads and parses the whole favourites file on every call.
-                List<favorite> coutn = (from d in All_Fav()
+                List<favorite> matches = (from d in All_Fav()
                                         where d.link == link
                                         select d).ToList();
-                if (coutn.Count > 0)
+                if (matches.Count > 0)
                 {
                     ret = true;
                 }
@@ -219,9 +218,9 @@ namespace BrabeTra.Ext_Class
                 if (content != "")
                 {
                     string[] datas = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string data_person in datas)
+                    foreach (string record in datas)
                     {
-                        string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
+                        string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
                         list_fav.Add(new favorite(Convert.ToInt32(data[0]), data[1], data[2], Convert.ToInt32(data[3]), Convert.ToBoolean(data[4]), data[5]));
                     }
                 }
@@ -278,10 +277,10 @@ namespace BrabeTra.Ext_Class
                     if (content != "")
                     {
                         string[] datas = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                        foreach (string data_person in datas)
+                        foreach (string record in datas)
                         {
 
-                            string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
+                            string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
                             list_dialog.Add(new dialog(Convert.ToInt32(data[0]), data[1], data[2], Convert.ToInt32(data[3]), data[4]));
 
                         }
@@ -305,7 +304,7 @@ namespace BrabeTra.Ext_Class
             try
             {
                 List<dialog> dialogs = Access.All_Dialog();
-                if (((int)dialogs.Count) == 0)
+                if (dialogs.Count == 0)
                 {
                     dialogs.Add(new dialog(1, title, status, code, picname));
 
@@ -385,10 +384,10 @@ namespace BrabeTra.Ext_Class
             try
             {
 
-                List<dialog> coutn = (from d in All_Dialog()
+                List<dialog> matches = (from d in All_Dialog()
                                       where d.code == code
                                       select d).ToList();
-                if (coutn.Count > 0)
+                if (matches.Count > 0)
                 {
                     ret = false;
                 }
@@ -415,10 +414,10 @@ namespace BrabeTra.Ext_Class
                     if (content != "")
                     {
                         string[] datas = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                        foreach (string data_person in datas)
+                        foreach (string record in datas)
                         {
 
-                            string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
+                            string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
                             list_push.Add(new push(Convert.ToInt32(data[0]), data[1], data[2], Convert.ToInt32(data[3]), data[4]));
 
                         }
@@ -442,7 +441,7 @@ namespace BrabeTra.Ext_Class
             try
             {
                 List<push> pushs = Access.All_Push();
-                if (((int)pushs.Count) == 0)
+                if (pushs.Count == 0)
                 {
 
                     pushs.Add(new push(1, title, status, code, picname));
@@ -483,10 +482,10 @@ namespace BrabeTra.Ext_Class
             try
             {
 
-                List<push> coutn = (from d in All_Push()
+                List<push> matches = (from d in All_Push()
                                     where d.code == code
                                     select d).ToList();
-                if (coutn.Count > 0)
+                if (matches.Count > 0)
                 {
                     ret = false;
                 }
@@ -580,7 +579,7 @@ namespace BrabeTra.Ext_Class
             try
             {
                 List<Adv> Adv_Cachs = All_Adv();
-                if (((int)Adv_Cachs.Count) == 0)
+                if (Adv_Cachs.Count == 0)
                 {
                     Adv_Cachs.Add(new Adv(1, address, title, code, isAdv, date));
 
@@ -601,9 +600,8 @@ namespace BrabeTra.Ext_Class
 
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/Cach.dll", datas);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
             }
 
         }
@@ -613,24 +611,24 @@ namespace BrabeTra.Ext_Class
         public static List<Adv> All_Adv()
         {
 
-            List<Adv> list_fav = new List<Adv>();
+            List<Adv> list_adv = new List<Adv>();
             if (File.Exists(Params.data_path + "/Brabetra/Content/Cach.dll"))
             {
                 string content = (File.ReadAllText(Params.data_path + "/Brabetra/Content/Cach.dll"));
                 if (content != "")
                 {
                     string[] datas = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string data_person in datas)
+                    foreach (string record in datas)
                     {
-                        string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
-                        list_fav.Add(new Adv(Convert.ToInt32(data[0]), data[1], data[2], data[3], Convert.ToBoolean(data[4]), data[5]));
+                        string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
+                        list_adv.Add(new Adv(Convert.ToInt32(data[0]), data[1], data[2], data[3], Convert.ToBoolean(data[4]), data[5]));
                     }
                 }
             }
             else
             { File.Create(Params.data_path + "/Brabetra/Content/Cach.dll").Close(); }
 
-            return list_fav;
+            return list_adv;
         }
 
         /// <summary>
@@ -668,9 +666,8 @@ namespace BrabeTra.Ext_Class
 
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/AppSet.dll", datas);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
             }
 
         }
@@ -691,9 +688,9 @@ namespace BrabeTra.Ext_Class
                 if (content != "")
                 {
                     string[] datas = content.Split(new char[] { '{', '}', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string data_person in datas)
+                    foreach (string record in datas)
                     {
-                        string[] data = data_person.Split(new string[] { "|*" }, StringSplitOptions.None);
+                        string[] data = record.Split(new string[] { "|*" }, StringSplitOptions.None);
                         list_App.Add(new AppSetting(data[0], data[1], data[2], data[3], data[4], data[5]));
                     }
                 }

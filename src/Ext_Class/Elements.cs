@@ -30,8 +30,8 @@ namespace BrabeTra.Ext_Class
             {
                 pnl = parent;
                 selected_text = item;
-                Boolean flag = false;
-                Boolean flag0 = true;
+                Boolean already_selected = false;
+                Boolean under_cap = true;
                 Mode = page;
                 is_search = search;
 
@@ -56,7 +56,7 @@ namespace BrabeTra.Ext_Class
                                 // added.
                                 if (((TextBlock)child).Text == item)
                                 {
-                                    flag = true;
+                                    already_selected = true;
                                 }
                             }
                         }
@@ -67,7 +67,7 @@ namespace BrabeTra.Ext_Class
                 // appear more than once.
                 if (!is_search)
                 {
-                    if (!flag)
+                    if (!already_selected)
                     {
 
                         // The cap is reached when the current count equals it: one chip for the
@@ -80,21 +80,21 @@ namespace BrabeTra.Ext_Class
                                 // reach this panel one at a time through this constructor.
                                 if (num == 1)
                                 {
-                                    flag0 = false;
+                                    under_cap = false;
                                 }
                                 break;
 
                             case "انتخاب شغل":
                                 if (num == 3)
                                 {
-                                    flag0 = false;
+                                    under_cap = false;
                                 }
                                 break;
 
                             case "انتخاب رشته تحصیلی":
                                 if (num == 3)
                                 {
-                                    flag0 = false;
+                                    under_cap = false;
                                 }
                                 break;
 
@@ -102,7 +102,7 @@ namespace BrabeTra.Ext_Class
                                 break;
                         }
 
-                        if (flag0)
+                        if (under_cap)
                         {
 
                             Grid Pnl = new Grid() { Margin = new Thickness(5, 5, 10, 2), Name = "Pnl_SelectItem_Box_" + (num + 1).ToString() };
@@ -268,13 +268,13 @@ namespace BrabeTra.Ext_Class
             /// Builds one striped row for an ad or a news item. Its address and code ride along in
             /// hidden TextBlocks so the handlers can read them back from the visual tree.
             /// </summary>
-            public Adv_News(StackPanel parent, string Item_Text, string Item_Date, string Add_Item, string type, Window Main_Window, Boolean isAdv)
+            public Adv_News(StackPanel parent, string Item_Text, string Item_Date, string Add_Item, string Item_Code, Window Main_Window, Boolean isAdv)
             {
                 pnl = parent;
                 Text = Item_Text;
                 Date = Item_Date;
                 Address = Add_Item;
-                Code = type;
+                Code = Item_Code;
                 win = Main_Window;
                 adv = isAdv;
 
@@ -348,11 +348,11 @@ namespace BrabeTra.Ext_Class
                 Image pic_item = new Image();
                 pic_item.Height = 40;
                 pic_item.Name = "Pic_Icon_" + (num + 1).ToString();
-                BitmapImage img3 = new BitmapImage();
-                img3.BeginInit();
-                img3.UriSource = new Uri("pack://application:,,,/Images/ic_item_ticket.png");
-                img3.EndInit();
-                pic_item.Source = img3;
+                BitmapImage ticket_img = new BitmapImage();
+                ticket_img.BeginInit();
+                ticket_img.UriSource = new Uri("pack://application:,,,/Images/ic_item_ticket.png");
+                ticket_img.EndInit();
+                pic_item.Source = ticket_img;
                 icon_item.Children.Add(pic_item);
 
                 Grid mid_Pnl = new Grid();
@@ -556,11 +556,11 @@ namespace BrabeTra.Ext_Class
             //---------------- Add to favourite----------------
             private void Pic_Fav_Click(object sender, EventArgs e)
             {
-                String add_FInt = "";
-                String title_FInt = "";
-                String param_FInt = "";
-                String date_FInt = "";
-                String code_FInt = "";
+                String fav_address = "";
+                String fav_title = "";
+                String fav_param = "";
+                String fav_date = "";
+                String fav_code = "";
                 Image pic = (Image)sender;
                 // This walks icon -> favourite grid -> row grid, the nesting built in the
                 // constructor.
@@ -577,7 +577,7 @@ namespace BrabeTra.Ext_Class
                                 TextBlock lbl = (TextBlock)child;
                                 if (lbl.Name.Contains("Text"))
                                 {
-                                    title_FInt = lbl.Text;
+                                    fav_title = lbl.Text;
                                 }
                             }
                             if (child.GetType() == typeof(Grid))
@@ -589,27 +589,27 @@ namespace BrabeTra.Ext_Class
                                         TextBlock t = (TextBlock)gchild;
                                         if (t.Name.Contains("Address"))
                                         {
-                                            add_FInt = t.Text.ToString();
+                                            fav_address = t.Text;
                                             // The address is split on both 'p' and '=', and the
                                             // last piece becomes the parameter, e.g. "x?p=42" ->
                                             // "x?", "", "42" -> "42". An address with neither
                                             // character yields itself whole.
-                                            String[] s = add_FInt.Split('p', '=');
-                                            param_FInt = s[s.Count() - 1];
+                                            String[] s = fav_address.Split('p', '=');
+                                            fav_param = s[s.Count() - 1];
                                             if (!adv)
                                             {
                                                 // News rows always store "-1" as the parameter,
                                                 // whatever the address holds.
-                                                param_FInt = "-1";
+                                                fav_param = "-1";
                                             }
                                         }
                                         else if (t.Name.Contains("Lbl_Date"))
                                         {
-                                            date_FInt = t.Text;
+                                            fav_date = t.Text;
                                         }
                                         else if (t.Name.Contains("Lbl_Code"))
                                         {
-                                            code_FInt = t.Text;
+                                            fav_code = t.Text;
                                         }
                                     }
                                 }
@@ -626,19 +626,18 @@ namespace BrabeTra.Ext_Class
                     star.UriSource = new Uri("pack://application:,,,/Images/ic_fav_yellow.png");
                     star.EndInit();
                     pic.Source = star;
-                    Functions Fc_Dir = new Functions();
 
                     bool fav_adv = adv;
                     if (!adv)
                     {
                         // For a news row, a code containing 2 or 3 makes it stored as an ad. Only
                         // the favourite changes, so this row's Adv_Click still opens the news tab.
-                        if (code_FInt.Contains("2") || code_FInt.Contains("3")){
+                        if (fav_code.Contains("2") || fav_code.Contains("3")){
                             fav_adv = true;
                         }
                     }
                     
-                    Access.AddFave(add_FInt, title_FInt, param_FInt, fav_adv, date_FInt);
+                    Access.AddFave(fav_address, fav_title, fav_param, fav_adv, fav_date);
                 }
                 else
                 {
@@ -650,7 +649,7 @@ namespace BrabeTra.Ext_Class
                     star.EndInit();
                     pic.Source = star;
                     // Removal is keyed by address only, the same key isFav uses.
-                    Access.DeleteFave(add_FInt);
+                    Access.DeleteFave(fav_address);
 
 
                     // The row's parent must be a StackPanel or this cast throws. Only lists whose

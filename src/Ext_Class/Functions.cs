@@ -121,7 +121,7 @@ namespace BrabeTra.Ext_Class
                 response.Close();
             }
             }
-            catch (Exception er) { }
+            catch (Exception) { }
         }
 
         public string Convert_html(string text)
