@@ -568,10 +568,10 @@ namespace BrabeTra.View
                 {
                     // ShowDialog blocks until the picker closes, so opacity is restored and Params
                     // is read only after the user has finished choosing.
-                    SearchFieldsWindow dialog = new SearchFieldsWindow(this, "استان ها", "normal", "other");
+                    SearchFieldsWindow picker = new SearchFieldsWindow(this, "استان ها", "normal", "other");
                     this.Opacity = 0.7;
-                    dialog.ShowDialog();
-                    dialog.Dispose1();
+                    picker.ShowDialog();
+                    picker.Dispose();
                     this.Opacity = 1;
                     if (Params.title_adv != "")
                     {
@@ -596,10 +596,10 @@ namespace BrabeTra.View
                 connect = fun.Connection();
                 if (connect && !still_notconnect)
                 {
-                    SearchFieldsWindow dialog = new SearchFieldsWindow(this, "تخصص ها", "normal", "other");
+                    SearchFieldsWindow picker = new SearchFieldsWindow(this, "تخصص ها", "normal", "other");
                     this.Opacity = 0.7;
-                    dialog.ShowDialog();
-                    dialog.Dispose1();
+                    picker.ShowDialog();
+                    picker.Dispose();
                     this.Opacity = 1;
                     if (Params.title_adv != "")
                     {
@@ -708,10 +708,10 @@ namespace BrabeTra.View
         {
             if (connect && !still_notconnect)
             {
-                SearchFieldsWindow dialog = new SearchFieldsWindow(this, "انتخاب استان", "normal", "other");
+                SearchFieldsWindow picker = new SearchFieldsWindow(this, "انتخاب استان", "normal", "other");
                 this.Opacity = 0.7;
-                dialog.ShowDialog();
-                dialog.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
                 if (Params.city == "")
                 {
@@ -744,7 +744,7 @@ namespace BrabeTra.View
         {
             if (connect && !still_notconnect)
             {
-                SearchFieldsWindow owner = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "other");
+                SearchFieldsWindow picker = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "other");
                 this.Opacity = 0.7;
                 if (Params.jobs != null && Params.jobs.Count() != 0 && Params.jobs[0] != "انتخاب نشده")
                 {
@@ -755,9 +755,9 @@ namespace BrabeTra.View
                     jobs2 = null;
                 }
 
-                owner.ShowDialog();
+                picker.ShowDialog();
 
-                owner.Dispose1();
+                picker.Dispose();
                 this.Opacity = 1;
                 if (Params.jobs == null || Params.jobs.Count() == 0)
                 {
@@ -841,7 +841,7 @@ namespace BrabeTra.View
         {
             if (connect && !still_notconnect)
             {
-                SearchFieldsWindow owner = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "other");
+                SearchFieldsWindow picker = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "other");
                 this.Opacity = 0.7;
                 if (Params.majors != null && Params.majors.Count() != 0 && Params.majors[0] != "انتخاب نشده")
                 {
@@ -852,9 +852,9 @@ namespace BrabeTra.View
                     majors2 = null;
                 }
 
-                owner.ShowDialog();
+                picker.ShowDialog();
 
-                owner.Dispose1();
+                picker.Dispose();
                 this.Opacity = 1;
                 if (Params.majors == null || Params.majors.Count() == 0)
                 {

@@ -92,13 +92,13 @@ namespace BrabeTra.View
             // true.
             if (connect && !still_notconnect)
             {
-                var SearchFieldsWindow = new SearchFieldsWindow(this, "انتخاب استان", "normal", "set");
+                var picker = new SearchFieldsWindow(this, "انتخاب استان", "normal", "set");
                 // The window is dimmed while the modal dialog is open and restored after it
                 // closes. The dialog writes its choice into the *_set fields, which are then
                 // re-read for the label.
                 Opacity = 0.7;
-                SearchFieldsWindow.ShowDialog();
-                SearchFieldsWindow.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 Opacity = 1;
                 if (Params.city_set == "")
                     Lbl_State_SetAdv.Text = "انتخاب نشده";
@@ -111,10 +111,10 @@ namespace BrabeTra.View
         {
             if (connect && !still_notconnect)
             {
-                var SearchFieldsWindow = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "set");
+                var picker = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "set");
                 Opacity = 0.7;
-                SearchFieldsWindow.ShowDialog();
-                SearchFieldsWindow.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 Opacity = 1;
                 if (Params.jobs_set == null || Params.jobs_set.Count() == 0)
                     Lbl_Job_SetAdv.Text = "انتخاب نشده";
@@ -136,10 +136,10 @@ namespace BrabeTra.View
         {
             if (connect && !still_notconnect)
             {
-                var SearchFieldsWindow = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "set");
+                var picker = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "set");
                 Opacity = 0.7;
-                SearchFieldsWindow.ShowDialog();
-                SearchFieldsWindow.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 Opacity = 1;
                 if (Params.majors_set == null || Params.majors_set.Count() == 0)
                     Lbl_Major_SetAdv.Text = "انتخاب نشده";

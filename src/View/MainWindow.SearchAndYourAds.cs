@@ -163,10 +163,10 @@ namespace BrabeTra.View
             {
                 // The picker is modal. The window is dimmed while it is open, and the choice is
                 // read back from Params only after ShowDialog returns.
-                var Win_action_bar = new SearchFieldsWindow(this, "انتخاب استان", "search", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب استان", "search", "other");
                 this.Opacity = 0.7;
-                Win_action_bar.ShowDialog();
-                Win_action_bar.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 // An empty selection means the filter is unset, so the label shows the placeholder
@@ -193,10 +193,10 @@ namespace BrabeTra.View
             }
             else
             {
-                var Win_action_bar = new SearchFieldsWindow(this, "انتخاب شغل", "search", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب شغل", "search", "other");
                 this.Opacity = 0.7;
-                Win_action_bar.ShowDialog();
-                Win_action_bar.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 if (Params.job_search == "")
@@ -222,10 +222,10 @@ namespace BrabeTra.View
             }
             else
             {
-                var Win_action_bar = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "search", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "search", "other");
                 this.Opacity = 0.7;
-                Win_action_bar.ShowDialog();
-                Win_action_bar.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 if (Params.major_search == "")
@@ -474,10 +474,10 @@ namespace BrabeTra.View
             }
             else
             {
-                var Win_your_adv = new SearchFieldsWindow(this, "انتخاب استان", "normal", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب استان", "normal", "other");
                 this.Opacity = 0.7;
-                Win_your_adv.ShowDialog();
-                Win_your_adv.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 if (Params.city == "")
@@ -521,7 +521,7 @@ namespace BrabeTra.View
             }
             else
             {
-                var Win_your_adv = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب شغل", "normal", "other");
                 this.Opacity = 0.7;
 
                 // The job selection from before the dialog is saved in jobs2 so it can be compared
@@ -540,8 +540,8 @@ namespace BrabeTra.View
                 else
                     jobs2 = null;
 
-                Win_your_adv.ShowDialog();
-                Win_your_adv.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 if (Params.jobs == null)
@@ -639,7 +639,7 @@ namespace BrabeTra.View
             }
             else
             {
-                var Win_your_adv = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "other");
+                var picker = new SearchFieldsWindow(this, "انتخاب رشته تحصیلی", "normal", "other");
                 this.Opacity = 0.7;
 
                 // The major selection is saved in majors2 by the same rule that is used for jobs.
@@ -656,8 +656,8 @@ namespace BrabeTra.View
                 else
                     majors2 = null;
 
-                Win_your_adv.ShowDialog();
-                Win_your_adv.Dispose1();
+                picker.ShowDialog();
+                picker.Dispose();
                 this.Opacity = 1;
 
                 if (Params.majors == null)

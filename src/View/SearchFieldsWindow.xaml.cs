@@ -567,24 +567,24 @@ namespace BrabeTra.View
                         // no server call. An empty text lists every item.
                         var result = cities_list.Where(c => c.pTitle.Contains(searchtxt)).ToList();
                         if (result != null)
-                            dgv.ItemsSource = result.Select(s => new f<string>(s.pTitle)).ToList();
+                            dgv.ItemsSource = result.Select(s => new PickerRow<string>(s.pTitle)).ToList();
                         result.Clear();
                     }
                     else if (ti == "انتخاب شغل" || ti == "تخصص ها")
                     {
                         var result = jobs_list.Where(j => j.jobTitle.Contains(searchtxt)).ToList();
                         if (result != null)
-                            dgv.ItemsSource = result.Select(s => new g<string>(s.jobTitle)).ToList();
+                            dgv.ItemsSource = result.Select(s => new JobRow<string>(s.jobTitle)).ToList();
                         result.Clear();
                     }
                     else if (ti == "انتخاب رشته تحصیلی")
                     {
                         // Majors have no browse-only title, so only the picker title filters this
                         // list.
-                        var z = majors_list.Where(m => m.majorTitle.Contains(searchtxt)).ToList();
-                        if (z != null)
-                            dgv.ItemsSource = z.Select(s => new h<string>(s.majorTitle)).ToList();
-                        z.Clear();
+                        var result = majors_list.Where(m => m.majorTitle.Contains(searchtxt)).ToList();
+                        if (result != null)
+                            dgv.ItemsSource = result.Select(s => new MajorRow<string>(s.majorTitle)).ToList();
+                        result.Clear();
                     }
                 }
             }
@@ -665,7 +665,7 @@ namespace BrabeTra.View
                             // A null list from the server is treated as a lost connection. The app
                             // switches to offline mode and this dialog closes.
                             if (cities_list != null)
-                                dgv.ItemsSource = cities_list.Select(s => new f<string>(s.pTitle)).ToList();
+                                dgv.ItemsSource = cities_list.Select(s => new PickerRow<string>(s.pTitle)).ToList();
                             else
                             {
                                 Params.connect = false;
@@ -697,7 +697,7 @@ namespace BrabeTra.View
                         else if (ti == "انتخاب شغل" || ti == "تخصص ها")
                         {
                             if (jobs_list != null)
-                                dgv.ItemsSource = jobs_list.Select(s => new g<string>(s.jobTitle)).ToList();
+                                dgv.ItemsSource = jobs_list.Select(s => new JobRow<string>(s.jobTitle)).ToList();
                             else
                             {
                                 Params.connect = false;
@@ -708,7 +708,7 @@ namespace BrabeTra.View
 
                             if (m == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
                             {
-                                bool aa = false;
+                                bool changed = false;
                                 // jfield is the job list captured before Edit_Fields_Jobs ran. A
                                 // different length or any differing position marks the chips as
                                 // stale, and they are rebuilt from the current Params.jobs.
@@ -718,16 +718,16 @@ namespace BrabeTra.View
                                     {
                                         if (Params.jobs[i] != jfield[i])
                                         {
-                                            aa = true;
+                                            changed = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    aa = true;
+                                    changed = true;
                                 }
-                                if (aa)
+                                if (changed)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.jobs.Count(); i++)
@@ -739,23 +739,23 @@ namespace BrabeTra.View
                             }
                             else if (m == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
                             {
-                                bool aa = false;
+                                bool changed = false;
                                 if (Params.jobs_set.Count() == jfield.Count)
                                 {
                                     for (int i = 0; i < Params.jobs_set.Count(); i++)
                                     {
                                         if (Params.jobs_set[i] != jfield[i])
                                         {
-                                            aa = true;
+                                            changed = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    aa = true;
+                                    changed = true;
                                 }
-                                if (aa)
+                                if (changed)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.jobs_set.Count(); i++)
@@ -769,7 +769,7 @@ namespace BrabeTra.View
                         else if (ti == "انتخاب رشته تحصیلی")
                         {
                             if (majors_list != null)
-                                dgv.ItemsSource = majors_list.Select(s => new h<string>(s.majorTitle)).ToList();
+                                dgv.ItemsSource = majors_list.Select(s => new MajorRow<string>(s.majorTitle)).ToList();
                             else
                             {
                                 Params.connect = false;
@@ -780,7 +780,7 @@ namespace BrabeTra.View
 
                             if (m == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
                             {
-                                bool aa = false;
+                                bool changed = false;
                                 // This uses the same staleness check as for jobs, with mfield
                                 // captured before the majors edit call.
                                 if (Params.majors.Count() == mfield.Count)
@@ -789,16 +789,16 @@ namespace BrabeTra.View
                                     {
                                         if (Params.majors[i] != mfield[i])
                                         {
-                                            aa = true;
+                                            changed = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    aa = true;
+                                    changed = true;
                                 }
-                                if (aa)
+                                if (changed)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.majors.Count(); i++)
@@ -810,23 +810,23 @@ namespace BrabeTra.View
                             }
                             else if (m == "normal" && Params.majors_set != null && where_is != "other")
                             {
-                                bool aa = false;
+                                bool changed = false;
                                 if (Params.majors_set.Count() == mfield.Count)
                                 {
                                     for (int i = 0; i < Params.majors_set.Count(); i++)
                                     {
                                         if (Params.majors_set[i] != mfield[i])
                                         {
-                                            aa = true;
+                                            changed = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    aa = true;
+                                    changed = true;
                                 }
-                                if (aa)
+                                if (changed)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.majors_set.Count(); i++)
@@ -873,7 +873,7 @@ namespace BrabeTra.View
         /// <summary>
         /// This releases the handle once. The bDisposed flag makes any later calls do nothing.
         /// </summary>
-        public void Dispose1()
+        public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);
@@ -899,14 +899,14 @@ namespace BrabeTra.View
     /// <summary>
     /// A row of the picker's grid: one title, shown in the grid's one column (Name). Its text has
     /// the form "{ Name = title }", which dgv_MouseLeftButtonUp reads the title back from.
-    /// f holds provinces, g jobs and h majors.
+    /// PickerRow holds provinces, JobRow jobs and MajorRow majors.
     /// </summary>
-    public class f<T>
+    public class PickerRow<T>
     {
         public T Name { get; private set; }
-        public f(T name) { Name = name; }
+        public PickerRow(T name) { Name = name; }
         public override string ToString() { return "{ Name = " + Name + " }"; }
     }
-    public class g<T> : f<T> { public g(T name) : base(name) { } }
-    public class h<T> : f<T> { public h(T name) : base(name) { } }
+    public class JobRow<T> : PickerRow<T> { public JobRow(T name) : base(name) { } }
+    public class MajorRow<T> : PickerRow<T> { public MajorRow(T name) : base(name) { } }
 }
