@@ -170,7 +170,7 @@ namespace BrabeTra.View
             {
                 // An empty result maps to -1, the same marker loadPerson uses to retry the lookup
                 // on the next load.
-                Params.userID = users.Count == 0 ? -1 : Convert.ToInt32(users[0].userID);
+                Params.userID = users.Count == 0 ? -1 : users[0].userID;
                 EditPersonAccess();
             }
             else
@@ -204,7 +204,7 @@ namespace BrabeTra.View
                     if (users.Count == 0)
                         Params.userID = -1;
                     else
-                        Params.userID = Convert.ToInt32(users[0].userID);
+                        Params.userID = users[0].userID;
 
                     Params.email = Txt_Email_SetAdv.Text;
 
@@ -234,8 +234,7 @@ namespace BrabeTra.View
             }
             catch (Exception exp)
             {
-                string text_err = exp.Message;
-                MessageBox.Show(text_err);
+                MessageBox.Show(exp.Message);
             }
         }
         /// <summary>
@@ -263,9 +262,8 @@ namespace BrabeTra.View
                 #endregion
                 File.WriteAllLines(Params.data_path + "/Brabetra/Content/person.dll", lines);
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                string text_err = exp.Message;
             }
         }
 
@@ -273,11 +271,11 @@ namespace BrabeTra.View
         {
             try
             {
-                bool NO = false, AS = false;
+                bool notify = false, auto_start = false;
                 if (Chb_Noti_Set.IsChecked == true)
-                    NO = true;
+                    notify = true;
                 if (Chb_AutoStart_Set.IsChecked == true)
-                    AS = true;
+                    auto_start = true;
 
                 // Keeps the stored ad count so that saving notification settings does not reset
                 // the new-ad baseline.
@@ -288,7 +286,7 @@ namespace BrabeTra.View
 
                 #region a
                 List<setting> settingList = new List<setting>()
-                {new setting(1, NO, int.Parse(NumUD_Set.Text), AS, count, false)
+                {new setting(1, notify, int.Parse(NumUD_Set.Text), auto_start, count, false)
                  };
 
                 string[] lines = new string[settingList.Count];
@@ -309,8 +307,7 @@ namespace BrabeTra.View
             }
             catch (Exception exp)
             {
-                string text_err = exp.Message;
-                MessageBox.Show(text_err);
+                MessageBox.Show(exp.Message);
             }
         }
 
@@ -341,9 +338,8 @@ namespace BrabeTra.View
                 // Cleared only once the new baseline is stored.
                 Diff_NewAdv = 0;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                string text_err = exp.Message;
             }
             #endregion
         }
@@ -369,7 +365,7 @@ namespace BrabeTra.View
                     // stays silent until the count reaches 14 or more.
                     if (Diff > 0 && Diff_NewAdv < Diff)
                     {
-                        Diff_NewAdv = (int)(new_adv_number - count);
+                        Diff_NewAdv = new_adv_number - count;
                         NotIco.Text = string.Format("نرم افزار آگهی یاب\nتعداد آگهی های جدید: {0}", (new_adv_number - count));
 
                         NotificationWindow win = new NotificationWindow((new_adv_number - count).ToString() + " آگهی جدید مرتبط با شما ", -1);

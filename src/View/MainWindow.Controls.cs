@@ -10,7 +10,6 @@ using System.Management;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Image = System.Windows.Controls.Image;
-using System.Windows.Threading;
 
 namespace BrabeTra.View
 {

@@ -452,7 +452,7 @@ namespace BrabeTra.View
                             {
                                 foreach (var item in news_Items)
                                 {
-                                    var adv = new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
                                     // Every shown item is also written to the local cache.
                                     // Access.Delete_Cach clears that cache before a fresh list
                                     // loads.
@@ -487,7 +487,7 @@ namespace BrabeTra.View
                             {
                                 foreach (var item in news_Items)
                                 {
-                                    var adv = new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
                                     Access.AddAdvCach(item.newsLink, item.title1, item.newsCode, false, item.newsDate);
                                 }
 
@@ -511,7 +511,7 @@ namespace BrabeTra.View
                             {
                                 foreach (var item in news_Items)
                                 {
-                                    var adv = new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
                                     Access.AddAdvCach(item.newsLink, item.title1, item.newsCode, false, item.newsDate);
                                 }
 
@@ -538,7 +538,7 @@ namespace BrabeTra.View
                             {
                                 foreach (var item in news_Items)
                                 {
-                                    var adv = new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
                                     Access.AddAdvCach(item.newsLink, item.title1, item.newsCode, false, item.newsDate);
                                 }
 
@@ -565,7 +565,7 @@ namespace BrabeTra.View
                             {
                                 foreach (var item in news_Items)
                                 {
-                                    var adv = new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title1, item.newsDate, item.newsLink, item.newsCode, this, false);
                                     Access.AddAdvCach(item.newsLink, item.title1, item.newsCode, false, item.newsDate);
                                 }
 
@@ -598,7 +598,7 @@ namespace BrabeTra.View
                             {
                             foreach (var item in adv_items_adv)
                             {
-                                var adv = new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
+                                new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
                                 Access.AddAdvCach(item.adLink, item.title, item.code.ToString(), true, item.adDate);
                             }
 
@@ -628,7 +628,7 @@ namespace BrabeTra.View
                         {
                             foreach (var item in adv_items_adv)
                             {
-                                var adv = new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
+                                new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
                                 Access.AddAdvCach(item.adLink, item.title, item.code.ToString(), true, item.adDate);
                             }
 
@@ -680,19 +680,19 @@ namespace BrabeTra.View
                                     {
                                         // When the link matches neither an ad nor a news entry,
                                         // the item is still shown, with no date and no code.
-                                        var a = new Adv_News(this.Pnl_Items_Adv, item.title, "", item.link, "", this, true);
+                                        new Adv_News(this.Pnl_Items_Adv, item.title, "", item.link, "", this, true);
                                         Access.AddAdvCach(item.link, item.title, "", true, "");
 
                                     }
                                     else
                                     {
-                                        var a = new Adv_News(this.Pnl_Items_Adv, item.title, news[0].newsDate, item.link, "", this, true);
+                                        new Adv_News(this.Pnl_Items_Adv, item.title, news[0].newsDate, item.link, "", this, true);
                                         Access.AddAdvCach(item.link, item.title, "", true, news[0].newsDate);
                                     }
                                 }
                                 else
                                 {
-                                    var a = new Adv_News(this.Pnl_Items_Adv, item.title, list[0].adDate, item.link, "", this, true);
+                                    new Adv_News(this.Pnl_Items_Adv, item.title, list[0].adDate, item.link, "", this, true);
                                     Access.AddAdvCach(item.link, item.title, "", true, list[0].adDate);
                                 }
                             }
@@ -717,7 +717,7 @@ namespace BrabeTra.View
                         {
                             foreach (var item in adv_items_adv)
                             {
-                                var adv = new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
+                                new Adv_News(this.Pnl_Items_Adv, item.title, item.adDate, item.adLink, item.code.ToString(), this, true);
                                 Access.AddAdvCach(item.adLink, item.title, item.code.ToString(), true, item.adDate);
                             }
 
@@ -827,13 +827,11 @@ namespace BrabeTra.View
                 worker = new BackgroundWorker();
                 worker.WorkerSupportsCancellation = true;
                 worker.DoWork += Worker_DoWork_APage;
-                worker.RunWorkerCompleted += Worker_RunWorkerCompleted_APge;
+                worker.RunWorkerCompleted += Worker_RunWorkerCompleted_APage;
                 worker.RunWorkerAsync();
             }
-            catch (Exception e1)
+            catch (Exception)
             {
-
-                string a = e1.Message;
             }
 
 
@@ -841,7 +839,7 @@ namespace BrabeTra.View
 
         }
 
-        private void Worker_RunWorkerCompleted_APge(object sender, RunWorkerCompletedEventArgs e)
+        private void Worker_RunWorkerCompleted_APage(object sender, RunWorkerCompletedEventArgs e)
         {
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -876,11 +874,7 @@ namespace BrabeTra.View
 
 
 
-                    string x = fun.Convert_html(adv_items_apage[0].matn);
-
-
-
-                    Web_APage.NavigateToString(x);
+                    Web_APage.NavigateToString(fun.Convert_html(adv_items_apage[0].matn));
 
                     // Each contact row and its separator are collapsed when that field is an empty
                     // string. A null value fails this test, so the row would show with empty text.
@@ -1090,7 +1084,7 @@ namespace BrabeTra.View
 
                 }
             }
-            catch (Exception e1)
+            catch (Exception)
             {
                 // Any failure, such as a lookup that gets no answer, is reported as a lost
                 // connection by clearing the shared flag. A code with no match is skipped above.

@@ -804,16 +804,16 @@ namespace BrabeTra.View
                 {
                     if (Params.jobs.Count() == jobs2.Count())
                     {
-                        bool flag = false;
+                        bool isChanged = false;
                         for (int i = 0; i < Params.jobs.Count(); i++)
                         {
                             if (Params.jobs[i] != jobs2[i])
                             {
-                                flag = true;
+                                isChanged = true;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (isChanged)
                         {
                             setting_changed = true;
                             Load_Data_Main();
@@ -893,16 +893,16 @@ namespace BrabeTra.View
                 {
                     if (Params.majors.Count() == majors2.Count())
                     {
-                        bool flag = false;
+                        bool isChanged = false;
                         for (int i = 0; i < Params.majors.Count(); i++)
                         {
                             if (Params.majors[i] != majors2[i])
                             {
-                                flag = true;
+                                isChanged = true;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (isChanged)
                         {
                             setting_changed = true;
                             Load_Data_Main();
@@ -964,8 +964,6 @@ namespace BrabeTra.View
         /// </summary>
         private void Dgv_Rel_SelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
-            int i = Dgv_Rel.SelectedIndex;
-
             foreach (adv item in Dgv_Rel.SelectedItems)
             {
                 Params.address = item.adLink;
@@ -979,8 +977,6 @@ namespace BrabeTra.View
         /// </summary>
         private void Dgv_Imp_SelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
-            int i = Dgv_Imp.SelectedIndex;
-
             foreach (important item in Dgv_Imp.SelectedItems)
             {
                 MainTab.SelectedIndex = 13;
@@ -1029,7 +1025,7 @@ namespace BrabeTra.View
                     EditNotyAccess(0);
                 }
             }
-            rep.EditUserInformation(email_timer, BrabeTra.Ext_Class.Params.gender, BrabeTra.Ext_Class.Params.userID);
+            rep.EditUserInformation(email_timer, Params.gender, Params.userID);
             imp = rep.Important();
             rel = rep.related(g_your, start_your);
             user_check = false;

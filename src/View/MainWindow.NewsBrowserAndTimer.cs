@@ -289,9 +289,9 @@ namespace BrabeTra.View
                 Web.Visibility = Visibility.Hidden;
                 Pic_Wait_Web.Visibility = Visibility.Visible;
 
-                // The result of this call is not used afterwards in the code shown, and a null one
-                // (no answer) is left to the web check below.
-                var nots = rep.Important(Params.address);
+                // The answer of this call is not used, and a null one (no answer) is left to the
+                // web check below.
+                rep.Important(Params.address);
 
                 Lbl_Title_Web.Text = Params.title_web;
                 set_checking.Clear();
@@ -405,7 +405,7 @@ namespace BrabeTra.View
             // clears it.
             still_notconnect = true;
             Params.connect = false;
-            Lbl_Timer_Item.Text = String.Format("عدم برقراری ارتباط");
+            Lbl_Timer_Item.Text = "عدم برقراری ارتباط";
 
             MainTab.SelectedIndex = 0;
 
@@ -448,21 +448,21 @@ namespace BrabeTra.View
          * اعلان ها، شمارش معکوس اتصال مجدد و به روزرسانی*/
         private void Timer_Tick(object sender, EventArgs e)
         {
-            if (BrabeTra.Ext_Class.Params.noti == false)
+            if (Params.noti == false)
             {
                 try
                 {
                     /*بررسی وجود فولدر */
-                    if (BrabeTra.Ext_Class.Params.noti == false)
+                    if (Params.noti == false)
                     {
-                        bool chectLength = true;
+                        bool content_missing = true;
                         // If the Content folder next to the executable is missing, the window
                         // closes with Params.close set.
                         DirectoryInfo dInfo = new DirectoryInfo(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "//Content");
                         if (dInfo.Exists)
-                            chectLength = false;
+                            content_missing = false;
 
-                        if (chectLength)
+                        if (content_missing)
                         {
                             Params.close = true;
                             this.Close();
@@ -528,7 +528,7 @@ namespace BrabeTra.View
                     }
 
                     //باز کردن لینک پیغام هایی که از راه دور به کاربر ارسال می شوند
-                    if (BrabeTra.Ext_Class.Params.push_ref != "")
+                    if (Params.push_ref != "")
                     {
                         this.Opacity = 1;
                         this.ShowInTaskbar = true;
@@ -588,7 +588,7 @@ namespace BrabeTra.View
                             else Disconnect_coundown = 100;
 
                         }
-                        else if (BrabeTra.Ext_Class.Params.connect == false)
+                        else if (Params.connect == false)
                         {
                             Lbl_Disconnect_Count.Text = String.Format("اتصال مجدد ..... {0} ثانیه ", Disconnect_coundown);
                             Disconnect_coundown--;
@@ -604,7 +604,7 @@ namespace BrabeTra.View
                             if (countdown == 0 && timer_zero == false)
                             {
                                 timer_zero = true;
-                                Lbl_Timer_Item.Text = String.Format("در حال به روزرسانی ....");
+                                Lbl_Timer_Item.Text = "در حال به روزرسانی ....";
 
                                 if (MainTab.SelectedIndex == 0)
                                 {
@@ -614,7 +614,7 @@ namespace BrabeTra.View
 
                                 // Email and the checkbox value are copied on the UI thread because
                                 // the worker reads them.
-                                email_timer = BrabeTra.Ext_Class.Params.email;
+                                email_timer = Params.email;
                                 show_update = (bool)Chb_Noti_Set.IsChecked;
                                 // A failed update leaves these null, and the next one still starts.
                                 dia_timer?.Clear();
@@ -642,7 +642,7 @@ namespace BrabeTra.View
                             {
                                 Lbl_Timer_Item.Text = String.Format("{0} ثانیه تا به روزرسانی ", countdown);
                                 if (countdown == 0)
-                                    Lbl_Timer_Item.Text = String.Format("در حال به روزرسانی ....");
+                                    Lbl_Timer_Item.Text = "در حال به روزرسانی ....";
                             }
                             else
                             {
@@ -652,10 +652,9 @@ namespace BrabeTra.View
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Any error in a tick is swallowed so the timer keeps running.
-                    string d = ex.Message;
                 }
             }
         }
@@ -674,14 +673,14 @@ namespace BrabeTra.View
                     if (dia_timer == null)
                         Show_DisConnect();
                     else
-                        foreach (DataBase.Tables.dialog project in dia_timer)
+                        foreach (DataBase.Tables.dialog dia in dia_timer)
                         {
                             // Only dialogs whose ID is not yet stored are shown, and each is
                             // stored before being shown so it appears once.
-                            if (Access.IsNew_Dialog(project.diaID) == true)
+                            if (Access.IsNew_Dialog(dia.diaID) == true)
                             {
-                                Access.Add_Dialog(project.title, project.status, project.pic, project.diaID);
-                                DialogWindow f = new DialogWindow(project.title, project.matn, project.btnLink, project.btnText, project.pic);
+                                Access.Add_Dialog(dia.title, dia.status, dia.pic, dia.diaID);
+                                DialogWindow f = new DialogWindow(dia.title, dia.matn, dia.btnLink, dia.btnText, dia.pic);
                                 // ShowDialog blocks, so several new dialogs appear one after
                                 // another.
                                 f.ShowDialog();
@@ -704,10 +703,9 @@ namespace BrabeTra.View
                                     Web.Navigate(Params.dia_ref);
 
                                     Web.Visibility = Visibility.Hidden;
-                                    Web.Visibility = Visibility.Hidden;
                                     Pic_Wait_Web.Visibility = Visibility.Visible;
 
-                                    Lbl_Title_Web.Text = project.title;
+                                    Lbl_Title_Web.Text = dia.title;
                                     back_pages[back_pages.Count - 1].Title_Adv = Lbl_Title_Web.Text;
                                     back_pages[back_pages.Count - 1].Address_Adv = Params.dia_ref;
                                 }
@@ -717,12 +715,12 @@ namespace BrabeTra.View
                     if (noti_timer == null)
                         Show_DisConnect();
                     else
-                        foreach (DataBase.Tables.notification project in noti_timer)
+                        foreach (DataBase.Tables.notification noti in noti_timer)
                         {
-                            if (Access.IsNew_Push(project.notID) == true)
+                            if (Access.IsNew_Push(noti.notID) == true)
                             {
-                                Access.Add_Push(project.title, project.status, project.pic, project.notID);
-                                NotificationWindow f = new NotificationWindow(project.title, project.notID);
+                                Access.Add_Push(noti.title, noti.status, noti.pic, noti.notID);
+                                NotificationWindow f = new NotificationWindow(noti.title, noti.notID);
                                 f.Show();
                                 f.Closed += NotificationWindow_Closed;
                             }
@@ -734,7 +732,7 @@ namespace BrabeTra.View
                 }
                 else
                 {
-                    Lbl_Timer_Item.Text = String.Format("عدم برقراری ارتباط");
+                    Lbl_Timer_Item.Text = "عدم برقراری ارتباط";
                     Show_DisConnect();
                 }
 

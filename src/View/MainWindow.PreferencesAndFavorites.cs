@@ -80,7 +80,7 @@ namespace BrabeTra.View
 
                 Txt_Email_SetAdv.Text = Params.email;
                 Txt_Email_SetAdv.FlowDirection = FlowDirection.LeftToRight;
-                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, (byte)0, (byte)0, (byte)0));
+                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, 0, 0, 0));
             }
             else
                 g_your = Params.gender;
@@ -313,10 +313,10 @@ namespace BrabeTra.View
         {
             try
             {
-                var time = fun.ShamsiDate();
+                var date = fun.ShamsiDate();
                 var ptime = DateTime.Now.TimeOfDay.ToString();
                 var os = Environment.OSVersion.ToString();
-                var where_users = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+                var version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
                 set = rep.setting().ToList();
                 rep_person = rep.person(Params.userID);
@@ -332,7 +332,7 @@ namespace BrabeTra.View
                         // New accounts are always registered with status 1. The edit paths pass
                         // whatever status already holds.
                         status = 1;
-                        IsValid = rep.AddUserInformation(os, time, ptime, where_users, email_submit, g_your, status);
+                        IsValid = rep.AddUserInformation(os, date, ptime, version, email_submit, g_your, status);
 
                         if (IsValid == 1)
                         {
@@ -367,7 +367,7 @@ namespace BrabeTra.View
                         {
                             Params.userID = id_person[0].userID;
 
-                            IsValid = rep.AddAndEditUserInformation(Params.userID, os, time, ptime, where_users, email_submit, g_your, status);
+                            IsValid = rep.AddAndEditUserInformation(Params.userID, os, date, ptime, version, email_submit, g_your, status);
 
                             if (IsValid == 1)
                             {
@@ -387,7 +387,7 @@ namespace BrabeTra.View
                 }
                 else
                 {
-                    IsValid = rep.AddAndEditUserInformation(Params.userID, os, time, ptime, where_users, email_submit, g_your, status);
+                    IsValid = rep.AddAndEditUserInformation(Params.userID, os, date, ptime, version, email_submit, g_your, status);
 
                     if (IsValid == 1)
                     {
@@ -418,7 +418,7 @@ namespace BrabeTra.View
             {
                 Txt_Email_SetAdv.Text = "";
                 Txt_Email_SetAdv.FlowDirection = FlowDirection.LeftToRight;
-                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, (byte)0, (byte)0, (byte)0));
+                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, 0, 0, 0));
             }
 
             // Switches the input language to English for typing an address.
@@ -433,7 +433,7 @@ namespace BrabeTra.View
             {
                 Txt_Email_SetAdv.Text = "ایمیل را وارد کنید ...";
                 Txt_Email_SetAdv.FlowDirection = FlowDirection.RightToLeft;
-                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
+                Txt_Email_SetAdv.Foreground = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             }
         }
         #endregion
@@ -458,7 +458,7 @@ namespace BrabeTra.View
             int interval;
             if (!int.TryParse(NumUD_Set.Text, out interval) || interval < 120 || interval > 999)
             {
-                NumUD_Set.Text = Convert.ToString(120);
+                NumUD_Set.Text = "120";
                 MessageBox.Show("لطفا زمان به روزرسانی را بین 120 تا 999 ثانیه وارد نمایید", "خطا", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else
@@ -527,9 +527,9 @@ namespace BrabeTra.View
             Lbl_No_News.Visibility = Visibility.Hidden;
             Scr_News_Items.Visibility = Visibility.Hidden;
             Lbl_Adv_Fav.BorderThickness = new Thickness(0, 5, 0, 0);
-            Lbl_Adv_Fav.Background = new SolidColorBrush(Color.FromArgb(255, (byte)211, (byte)94, (byte)32));
+            Lbl_Adv_Fav.Background = new SolidColorBrush(Color.FromArgb(255, 211, 94, 32));
             Lbl_News_Fav.BorderThickness = new Thickness(0);
-            Lbl_News_Fav.Background = new SolidColorBrush(Color.FromArgb(255, (byte)0, (byte)130, (byte)65));
+            Lbl_News_Fav.Background = new SolidColorBrush(Color.FromArgb(255, 0, 130, 65));
             // A tab with no items shows its "none" label instead of an empty scroll area.
             if (Pnl_Adv_Items.Children.Count > 0)
             {
@@ -550,9 +550,9 @@ namespace BrabeTra.View
             Lbl_No_Adv.Visibility = Visibility.Hidden;
             Scr_Adv_Items.Visibility = Visibility.Hidden;
             Lbl_Adv_Fav.BorderThickness = new Thickness(0);
-            Lbl_Adv_Fav.Background = new SolidColorBrush(Color.FromArgb(255, (byte)0, (byte)130, (byte)65));
+            Lbl_Adv_Fav.Background = new SolidColorBrush(Color.FromArgb(255, 0, 130, 65));
             Lbl_News_Fav.BorderThickness = new Thickness(0,5,0,0);
-            Lbl_News_Fav.Background = new SolidColorBrush(Color.FromArgb(255, (byte)211, (byte)94, (byte)32));
+            Lbl_News_Fav.Background = new SolidColorBrush(Color.FromArgb(255, 211, 94, 32));
             if (Pnl_News_Items.Children.Count > 0)
             {
                 Lbl_No_News.Visibility = Visibility.Hidden;

@@ -206,7 +206,6 @@ namespace BrabeTra.View
                 }
                 else
                 {
-                    Lbl_Job_Search.Text = "";
                     Lbl_Job_Search.Text = Params.job_search;
                     j_search = Params.job_search;
                 }
@@ -235,7 +234,6 @@ namespace BrabeTra.View
                 }
                 else
                 {
-                    Lbl_Major_Search.Text = "";
                     Lbl_Major_Search.Text = Params.major_search;
                     m_search = Params.major_search;
                 }
@@ -365,8 +363,8 @@ namespace BrabeTra.View
                             {
                                 if (e.Cancelled)
                                     break;
-                                new Adv_News(Pnl_Items_Search, Convert.ToString(item.title), Convert.ToString(item.adDate),
-                                          Convert.ToString(item.adLink), item.code.ToString(), this, true);
+                                new Adv_News(Pnl_Items_Search, item.title, item.adDate,
+                                          item.adLink, item.code.ToString(), this, true);
                                 Access.AddAdvCach(item.adLink, item.title, item.code.ToString(), true, item.adDate);
                                 Lbl_No_Adv_Search.Visibility = Visibility.Hidden;
                             }

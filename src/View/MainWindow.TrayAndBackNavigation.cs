@@ -14,11 +14,6 @@ using BrabeTra.Ext_Class.Elements;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Color = System.Windows.Media.Color;
-using ComboBox = System.Windows.Controls.ComboBox;
-using static System.Net.WebRequestMethods;
-using System.Net.Configuration;
-using Config = System.Configuration;
-using System.Windows.Interop;
 
 namespace BrabeTra.View
 {
@@ -70,9 +65,8 @@ namespace BrabeTra.View
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
             }
         }
         private void Check_Push()
@@ -99,9 +93,8 @@ namespace BrabeTra.View
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
             }
         }
         private void SetStartup()
@@ -325,7 +318,7 @@ namespace BrabeTra.View
                 ShowInTaskbar = false;
                 this.Visibility = Visibility.Hidden;
 
-                if ((Properties.Settings.Default.Show == true))
+                if (Properties.Settings.Default.Show == true)
                 {
                     NotIco.ShowBalloonTip(2000);
                     Properties.Settings.Default.Show = false;
@@ -442,15 +435,13 @@ namespace BrabeTra.View
                 Scr_News_Items.ScrollToHome();
                 Scr_Items_Adv.ScrollToHome();
                 c_search = j_search = m_search = "";
-                string state = "";
-                Params.job_search = state;
-                Params.major_search = state;
-                Params.city_search = state;
-                Params.address = state;
+                Params.job_search = "";
+                Params.major_search = "";
+                Params.city_search = "";
+                Params.address = "";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
             }
         }
         private void NotIco_Click(object sender, EventArgs e)
@@ -508,8 +499,7 @@ namespace BrabeTra.View
         /// </summary>
         private void Delete_Last_Back()
         {
-            int lenght = back_pages.Count;
-            back_pages.RemoveAt(lenght - 1);
+            back_pages.RemoveAt(back_pages.Count - 1);
         }
         private void Checking_Back()
         {
@@ -604,8 +594,7 @@ namespace BrabeTra.View
                         Pic_Wait_Adv.Visibility = Visibility.Visible;
                         foreach (var item in dt)
                         {
-                            Adv_News adv;
-                            adv = new Adv_News(Pnl_Items_Adv, item.title, item.date_time, item.link, item.code, this, item.isAdv);
+                            new Adv_News(Pnl_Items_Adv, item.title, item.date_time, item.link, item.code, this, item.isAdv);
                         }
                         Scr_Items_Adv.ScrollToVerticalOffset(back_pages[lenght - 1].scroll);
                         Scr_Items_Adv.Visibility = Visibility.Visible;
@@ -690,8 +679,7 @@ namespace BrabeTra.View
                             Pic_Wait_Search.Visibility = Visibility.Visible;
                             foreach (var item in dt)
                             {
-                                Adv_News search;
-                                search = new Adv_News(Pnl_Items_Search, item.title, item.date_time, item.link, item.code.ToString(), this, true);
+                                new Adv_News(Pnl_Items_Search, item.title, item.date_time, item.link, item.code, this, true);
                             }
                             Scr_Items_Search.ScrollToVerticalOffset(back_pages[lenght - 1].scroll);
                             Scr_Items_Search.Visibility = Visibility.Visible;
@@ -742,8 +730,7 @@ namespace BrabeTra.View
                         Pic_Wait_Your.Visibility = Visibility.Visible;
                         foreach (var item in dt)
                         {
-                            Adv_News your;
-                            your = new Adv_News(Pnl_Items_Your, item.title, item.date_time, item.link, item.code.ToString(), this, true);
+                            new Adv_News(Pnl_Items_Your, item.title, item.date_time, item.link, item.code, this, true);
                         }
                         Scr_Items_Your.ScrollToVerticalOffset(back_pages[lenght - 1].scroll);
                         Scr_Items_Your.Visibility = Visibility.Visible;
@@ -834,7 +821,7 @@ namespace BrabeTra.View
                 }
                 return false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }

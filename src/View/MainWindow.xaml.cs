@@ -1,12 +1,12 @@
 namespace BrabeTra.View {
     using BrabeTra.DataBase.UserData;
+    using BrabeTra.Ext_Class;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.IO;
     using System.Linq;
-    using System.Reflection;
     using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Windows;
@@ -28,7 +28,7 @@ namespace BrabeTra.View {
             InitializeComponent();
             Timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
             Timer.Tick += Timer_Tick;
-            NotIco = new WinForms.NotifyIcon { Icon = BrabeTra.Properties.Resources.ic_launcher_m_WqD_icon, ContextMenuStrip = new WinForms.ContextMenuStrip() };
+            NotIco = new WinForms.NotifyIcon { Icon = Properties.Resources.ic_launcher_m_WqD_icon, ContextMenuStrip = new WinForms.ContextMenuStrip() };
             NotIco.Click += NotIco_Click;
             NotIco.DoubleClick += NotIco_DoubleClick;
             NotIco.ContextMenuStrip.Items.Add("باز کردن", null, SMItem_Open_Click);
@@ -57,13 +57,13 @@ namespace BrabeTra.View {
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e) {
             try {
-                if (BrabeTra.Properties.Settings.Default.First_time) {
-                    BrabeTra.Properties.Settings.Default.First_time = false;
-                    BrabeTra.Properties.Settings.Default.Save();
+                if (Properties.Settings.Default.First_time) {
+                    Properties.Settings.Default.First_time = false;
+                    Properties.Settings.Default.Save();
                     // The file's contents are read here and then discarded. Only the read itself
                     // happens on the first run.
-                    if (File.Exists(BrabeTra.Ext_Class.Params.data_path + @"/Brabetra/Content/person.dll")) {
-                        File.ReadAllText(BrabeTra.Ext_Class.Params.data_path + @"/Brabetra/Content/person.dll");
+                    if (File.Exists(Params.data_path + @"/Brabetra/Content/person.dll")) {
+                        File.ReadAllText(Params.data_path + @"/Brabetra/Content/person.dll");
                     }
                 }
                 // This one date string is built once and copied onto every page's date label
@@ -72,7 +72,7 @@ namespace BrabeTra.View {
                 // The web style text must be loaded before any page renders content. If the file
                 // is missing, the exception skips the rest of this block and the app is marked as
                 // not connected.
-                BrabeTra.Ext_Class.Params.style_web = File.ReadAllText(BrabeTra.Ext_Class.Params.data_path + @"/Brabetra/Content/Web_Brabetra.dll");
+                Params.style_web = File.ReadAllText(Params.data_path + @"/Brabetra/Content/Web_Brabetra.dll");
                 connect = fun.Connection();
                 MainTab.SelectedIndex = 0;
                 // The online path runs only when a connection exists now and no earlier failure
@@ -89,7 +89,7 @@ namespace BrabeTra.View {
                     // out of the grids.
                     imp.Clear();
                     rel.Clear();
-                    List<AppSetting> data = BrabeTra.Ext_Class.Access.Load_AppSet();
+                    List<AppSetting> data = Access.Load_AppSet();
                     // An empty local settings table leaves the labels at their designer values
                     // until the background worker fills them from the server.
                     if (data.Count != 0) {
@@ -97,10 +97,6 @@ namespace BrabeTra.View {
                         this.Lbl_Website.Content = data[0].website;
                         this.Lbl_EmailAddress.Content = data[0].email;
                         this.Lbl_Intro_Text.Text = string.Format("{0} \n {1}", data[0].intro1, data[0].intro2);
-                        String name = Assembly.GetExecutingAssembly().GetName().Name;
-                        // This assignment only changes the local variable, and nothing reads it
-                        // afterwards, so the assembly name and window are unaffected.
-                        name = data[0].name;
                     }
                     loadPerson();
                     // The worker also runs with no stored email. It then fetches only the settings,
@@ -116,7 +112,7 @@ namespace BrabeTra.View {
                     worker3.DoWork += new DoWorkEventHandler(Worker3_DoWork_Start);
                     worker3.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker3_RunWorkerCompleted_Start);
                     worker3.RunWorkerAsync();
-                    if (BrabeTra.Ext_Class.Params.email != "") {
+                    if (Params.email != "") {
                         Pnl_Main.IsEnabled = true;
                     }
                     Pnl_DisConnect.Visibility = Visibility.Hidden;
@@ -142,8 +138,7 @@ namespace BrabeTra.View {
                 this.Lbl_Today_Fav.Content = today;
                 this.Lbl_Today_News.Content = today;
                 this.Lbl_Today_Bug.Content = today;
-            } catch (Exception ex) {
-                string x = ex.Message;
+            } catch (Exception) {
                 still_notconnect = true;
                 Show_DisConnect();
             }
@@ -159,22 +154,22 @@ namespace BrabeTra.View {
         private void Worker3_DoWork_Start(object sender, DoWorkEventArgs e) {
             try {
                 set = rep.setting().ToList();
-                if (BrabeTra.Ext_Class.Params.email != "") {
-                    g_your = BrabeTra.Ext_Class.Params.gender;
+                if (Params.email != "") {
+                    g_your = Params.gender;
                     imp = rep.Important();
                     rel = rep.related(g_your, start_your);
                     // During a refresh the dialog and push messages are not fetched again, so they
                     // appear only once per full start.
-                    if (!BrabeTra.Ext_Class.Params.refresh) {
+                    if (!Params.refresh) {
                         dia_Start = rep.Dialog();
                         noti_Start = rep.Push();
                     }
                 }
-                if (!BrabeTra.Ext_Class.Params.refresh) {
+                if (!Params.refresh) {
                     rep.Checking_Fields();
                 }
             } catch (Exception) {
-                BrabeTra.Ext_Class.Params.connect = false;
+                Params.connect = false;
             }
         }
         /// <summary>
@@ -184,40 +179,38 @@ namespace BrabeTra.View {
         /// </summary>
         private void Worker3_RunWorkerCompleted_Start(object sender, RunWorkerCompletedEventArgs e) {
             Dispatcher.BeginInvoke(new Action(() => {
-                if (set == null || !BrabeTra.Ext_Class.Params.connect) {
+                if (set == null || !Params.connect) {
                     Show_DisConnect();
                 } else {
-                    if (BrabeTra.Ext_Class.Params.email != "") {
+                    if (Params.email != "") {
                         loadPerson();
                         this.Lbl_Phone.Content = set[2].text;
                         this.Lbl_Website.Content = set[1].text;
                         this.Lbl_EmailAddress.Content = set[0].text;
                         this.Lbl_Intro_Text.Text = string.Format("{0} \n {1}", set[5].text, set[4].text);
-                        String name = Assembly.GetExecutingAssembly().GetName().Name;
-                        name = set[6].text;
                         // The server values are written to the local settings cache, which
                         // Window_Loaded shows on the next start when the data count is non-zero.
-                        BrabeTra.Ext_Class.Access.AddAppSet(set[2].text, set[0].text, set[1].text, set[5].text, set[4].text, set[6].text);
-                        if (BrabeTra.Ext_Class.Params.email != "") {
-                            rep.setOnline(BrabeTra.Ext_Class.Params.email);
+                        Access.AddAppSet(set[2].text, set[0].text, set[1].text, set[5].text, set[4].text, set[6].text);
+                        if (Params.email != "") {
+                            rep.setOnline(Params.email);
                         }
-                        if (imp == null || !BrabeTra.Ext_Class.Params.connect) {
+                        if (imp == null || !Params.connect) {
                             Show_DisConnect();
                         } else {
                             Fill_Important();
                         }
-                        if (rel == null || !BrabeTra.Ext_Class.Params.connect) {
+                        if (rel == null || !Params.connect) {
                             Show_DisConnect();
                         } else {
                             Fill_Related();
                         }
-                        if (!BrabeTra.Ext_Class.Params.refresh) {
+                        if (!Params.refresh) {
                             Check_Dialog();
                             Check_Push();
                         }
                         // The refresh flag is cleared only after a successful online pass. After a
                         // failure the next run still skips the dialog and push fetch.
-                        BrabeTra.Ext_Class.Params.refresh = false;
+                        Params.refresh = false;
                     } else {
                         MainTab.SelectedIndex = 5;
                     }
@@ -285,7 +278,7 @@ namespace BrabeTra.View {
                         Show_DisConnect();
                     } else {
                         if (MainTab.SelectedIndex != back_pages[x - 1].TabIndex) {
-                            back_pages.Add(new Back(MainTab.SelectedIndex, BrabeTra.Ext_Class.Params.title_adv, "", "", "", "", -1, -1, ""));
+                            back_pages.Add(new Back(MainTab.SelectedIndex, Params.title_adv, "", "", "", "", -1, -1, ""));
                         }
                         // This reads the newest entry, the one for this tab. The VIP menu item is
                         // highlighted only when the advert list was opened with the special-ads
@@ -298,9 +291,9 @@ namespace BrabeTra.View {
                         // When tag is set, the panel is disabled just before being enabled again.
                         // This toggle forces any IsEnabled-driven reload, and the flag is consumed
                         // so it fires once.
-                        if (BrabeTra.Ext_Class.Params.tag) {
+                        if (Params.tag) {
                             Pnl_Adv.IsEnabled = false;
-                            BrabeTra.Ext_Class.Params.tag = false;
+                            Params.tag = false;
                         }
                         Disable_Panels(Pnl_Adv.Name);
                         Pnl_Adv.IsEnabled = true;
@@ -370,7 +363,7 @@ namespace BrabeTra.View {
                         if (MainTab.SelectedIndex != back_pages[x - 1].TabIndex) {
                             // The current address is stored in the history entry so that going
                             // back can reopen the same advert page.
-                            back_pages.Add(new Back(MainTab.SelectedIndex, "", BrabeTra.Ext_Class.Params.address, "", "", "", -1, -1, ""));
+                            back_pages.Add(new Back(MainTab.SelectedIndex, "", Params.address, "", "", "", -1, -1, ""));
                         }
                         Disable_Panels(Pnl_Adv_Page.Name);
                         Pnl_Adv_Page.IsEnabled = true;
@@ -405,9 +398,9 @@ namespace BrabeTra.View {
                     if (MainTab.SelectedIndex != back_pages[x - 1].TabIndex) {
                         back_pages.Add(new Back(MainTab.SelectedIndex, "", "", "", "", "", -1, -1, ""));
                     }
-                    if (BrabeTra.Ext_Class.Params.tag) {
+                    if (Params.tag) {
                         Pnl_Favorite.IsEnabled = false;
-                        BrabeTra.Ext_Class.Params.tag = false;
+                        Params.tag = false;
                     }
                     Disable_MenuItem();
                     this.Cnv_Fav_MenuItem.Background = new SolidColorBrush(Color.FromRgb(192, 192, 192));
@@ -441,7 +434,7 @@ namespace BrabeTra.View {
                         Show_DisConnect();
                     } else {
                         if (MainTab.SelectedIndex != back_pages[x - 1].TabIndex) {
-                            back_pages.Add(new Back(MainTab.SelectedIndex, "", BrabeTra.Ext_Class.Params.address, "", "", "", -1, -1, ""));
+                            back_pages.Add(new Back(MainTab.SelectedIndex, "", Params.address, "", "", "", -1, -1, ""));
                         }
                         Disable_Panels(Pnl_Browser.Name);
                         Pnl_Browser.IsEnabled = true;
@@ -517,11 +510,11 @@ namespace BrabeTra.View {
         /// </summary>
         private void Lbl_Home_Item_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
             Clear_Data();
-            BrabeTra.Ext_Class.Access.Delete_Cach();
+            Access.Delete_Cach();
             connect = fun.Connection();
             if (connect && !still_notconnect) {
                 Pnl_DisConnect.IsEnabled = false;
-                if (BrabeTra.Ext_Class.Params.email == "") {
+                if (Params.email == "") {
                     MainTab.SelectedIndex = 5;
                 } else {
                     MainTab.SelectedIndex = 0;
@@ -534,7 +527,7 @@ namespace BrabeTra.View {
             Clear_Data();
             connect = fun.Connection();
             if (connect && !still_notconnect) {
-                if (BrabeTra.Ext_Class.Params.email == "") {
+                if (Params.email == "") {
                     MainTab.SelectedIndex = 5;
                 } else {
                     Disable_MenuItem();
@@ -543,7 +536,7 @@ namespace BrabeTra.View {
                     Pnl_DisConnect.IsEnabled = false;
                     // This repeats the outer check and is always false here, since the outer else
                     // already requires a non-empty email.
-                    if (BrabeTra.Ext_Class.Params.email == "") {
+                    if (Params.email == "") {
                         MainTab.SelectedIndex = 5;
                     } else {
                         MainTab.SelectedIndex = 13;
@@ -593,7 +586,7 @@ namespace BrabeTra.View {
                     connect = fun.Connection();
                     if (connect && !still_notconnect) {
                         Pnl_DisConnect.IsEnabled = false;
-                        if (BrabeTra.Ext_Class.Params.email == "") {
+                        if (Params.email == "") {
                             MainTab.SelectedIndex = 5;
                         } else {
                             MainTab.SelectedIndex = 8;

@@ -708,7 +708,7 @@ namespace BrabeTra.View
 
                             if (m == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
                             {
-                                bool changed = false;
+                                bool isChanged = false;
                                 // jfield is the job list captured before Edit_Fields_Jobs ran. A
                                 // different length or any differing position marks the chips as
                                 // stale, and they are rebuilt from the current Params.jobs.
@@ -718,16 +718,16 @@ namespace BrabeTra.View
                                     {
                                         if (Params.jobs[i] != jfield[i])
                                         {
-                                            changed = true;
+                                            isChanged = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    changed = true;
+                                    isChanged = true;
                                 }
-                                if (changed)
+                                if (isChanged)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.jobs.Count(); i++)
@@ -739,23 +739,23 @@ namespace BrabeTra.View
                             }
                             else if (m == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
                             {
-                                bool changed = false;
+                                bool isChanged = false;
                                 if (Params.jobs_set.Count() == jfield.Count)
                                 {
                                     for (int i = 0; i < Params.jobs_set.Count(); i++)
                                     {
                                         if (Params.jobs_set[i] != jfield[i])
                                         {
-                                            changed = true;
+                                            isChanged = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    changed = true;
+                                    isChanged = true;
                                 }
-                                if (changed)
+                                if (isChanged)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.jobs_set.Count(); i++)
@@ -780,7 +780,7 @@ namespace BrabeTra.View
 
                             if (m == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
                             {
-                                bool changed = false;
+                                bool isChanged = false;
                                 // This uses the same staleness check as for jobs, with mfield
                                 // captured before the majors edit call.
                                 if (Params.majors.Count() == mfield.Count)
@@ -789,16 +789,16 @@ namespace BrabeTra.View
                                     {
                                         if (Params.majors[i] != mfield[i])
                                         {
-                                            changed = true;
+                                            isChanged = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    changed = true;
+                                    isChanged = true;
                                 }
-                                if (changed)
+                                if (isChanged)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.majors.Count(); i++)
@@ -810,23 +810,23 @@ namespace BrabeTra.View
                             }
                             else if (m == "normal" && Params.majors_set != null && where_is != "other")
                             {
-                                bool changed = false;
+                                bool isChanged = false;
                                 if (Params.majors_set.Count() == mfield.Count)
                                 {
                                     for (int i = 0; i < Params.majors_set.Count(); i++)
                                     {
                                         if (Params.majors_set[i] != mfield[i])
                                         {
-                                            changed = true;
+                                            isChanged = true;
                                             break;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    changed = true;
+                                    isChanged = true;
                                 }
-                                if (changed)
+                                if (isChanged)
                                 {
                                     this.Pnl_Selected.Children.Clear();
                                     for (int i = 0; i < Params.majors_set.Count(); i++)
