@@ -60,7 +60,7 @@ namespace BrabeTra.View
 
         private void Btn_Dialog_Click(object sender, RoutedEventArgs e)
         {
-            BrabeTra.Ext_Class.Params.dia_ref = address;
+            Params.dia_ref = address;
             this.Close();
         }
 

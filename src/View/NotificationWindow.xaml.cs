@@ -16,12 +16,12 @@ namespace BrabeTra.View
         string pAddress = "";
         string bAddress = "";
         string btn = "اطلاعات بیشتر";
-        string s = "اختیاری";
+        string status = "اختیاری";
         string picname = "";
         int code = -1;
-        DateTime dt;
-        bool mode = true;
-        BrabeTra.DataBase.repository rep = new BrabeTra.DataBase.repository();
+        DateTime loaded_at;
+        bool sliding_in = true;
+        repository rep = new repository();
         DispatcherTimer Tm = new DispatcherTimer();
         public NotificationWindow(string title, int id)
         {
@@ -48,7 +48,7 @@ namespace BrabeTra.View
                     pAddress = r[0].address;
                     bAddress = r[0].btnLink;
                     btn = r[0].btnText;
-                    s = r[0].status;
+                    status = r[0].status;
                     picname = r[0].pic;
                 }
             }
@@ -56,7 +56,7 @@ namespace BrabeTra.View
             Top = SystemParameters.PrimaryScreenHeight - this.Height - 50;
             // Starting just past the right screen edge lets the storyboard slide it in.
             Left = SystemParameters.PrimaryScreenWidth;
-            dt = DateTime.Now;
+            loaded_at = DateTime.Now;
             Tm.Start();
         }
 
@@ -66,7 +66,7 @@ namespace BrabeTra.View
             // else leaves the popup open.
             if (text != null && text != "")
             {
-                BrabeTra.View.PushWindow w = new View.PushWindow(t, text, bAddress, btn, picname, code);
+                PushWindow w = new PushWindow(t, text, bAddress, btn, picname, code);
                 w.Show();
                 closed = true;
                 return;
@@ -93,7 +93,7 @@ namespace BrabeTra.View
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            if (mode)
+            if (sliding_in)
             {
                 // Entry ends once the slide animation reaches its target, 10 pixels in from the
                 // right edge of the primary screen.
@@ -101,7 +101,7 @@ namespace BrabeTra.View
                 {
                     // Cleared here rather than on close, so noti covers only the slide-in.
                     Params.noti = false;
-                    mode = false;
+                    sliding_in = false;
                     return;
                 }
             }
@@ -110,7 +110,7 @@ namespace BrabeTra.View
                 Topmost = false;
                 // Only a status other than the mandatory one times out after 10 seconds; the
                 // closed flag ends either kind.
-                if ((DateTime.Now > dt.AddSeconds(10) && s != "اجباری") || closed)
+                if ((DateTime.Now > loaded_at.AddSeconds(10) && status != "اجباری") || closed)
                 {
                     Disappear();
                 }

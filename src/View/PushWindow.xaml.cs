@@ -22,7 +22,6 @@ namespace BrabeTra.View
         public PushWindow(String title, String description, String link, String btnText, String pic, int ID)
         {
             InitializeComponent();
-            InitializeComponent();
             t = title;
             text = description;
             address = link;

@@ -88,7 +88,7 @@ namespace BrabeTra.View
                     File.Copy(path + "//Content/Web_Brabetra.dll", Params.data_path + "/Brabetra/Content/Web_Brabetra.dll", true);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace BrabeTra.View
                     Close();
             }
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
     }
 }
