@@ -123,10 +123,10 @@ namespace BrabeTra.View
                     if (Person[0].userID == -1)
                     {
                         email_load = Params.email;
-                        worker4 = new BackgroundWorker();
-                        worker4.DoWork += Worker4_DoWork;
-                        worker4.RunWorkerCompleted += Worker4_RunWorkerCompleted;
-                        worker4.RunWorkerAsync();
+                        worker_user = new BackgroundWorker();
+                        worker_user.DoWork += Worker_DoWork_User;
+                        worker_user.RunWorkerCompleted += Worker_RunWorkerCompleted_User;
+                        worker_user.RunWorkerAsync();
                     }
                     else
                         Params.userID = Person[0].userID;
@@ -147,15 +147,15 @@ namespace BrabeTra.View
                     #endregion
 
                     // With a non-empty e-mail and userID -1, this starts a second lookup and
-                    // replaces worker4 while the first may still be running; both completions call
+                    // replaces worker_user while the first may still be running; both completions call
                     // EditPersonAccess.
                     if (Txt_Email_SetAdv.Text != "")
                     {
                         email_load = Params.email;
-                        worker4 = new BackgroundWorker();
-                        worker4.DoWork += Worker4_DoWork;
-                        worker4.RunWorkerCompleted += Worker4_RunWorkerCompleted;
-                        worker4.RunWorkerAsync();
+                        worker_user = new BackgroundWorker();
+                        worker_user.DoWork += Worker_DoWork_User;
+                        worker_user.RunWorkerCompleted += Worker_RunWorkerCompleted_User;
+                        worker_user.RunWorkerAsync();
                     }
                 }
                 
@@ -164,7 +164,7 @@ namespace BrabeTra.View
                 MainTab.SelectedIndex = 5;
         }
 
-        private void Worker4_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void Worker_RunWorkerCompleted_User(object sender, RunWorkerCompletedEventArgs e)
         {
             if (users != null && Params.connect == true)
             {
@@ -177,7 +177,7 @@ namespace BrabeTra.View
                 Show_DisConnect();
         }
 
-        private void Worker4_DoWork(object sender, DoWorkEventArgs e)
+        private void Worker_DoWork_User(object sender, DoWorkEventArgs e)
         {
             try
             {

@@ -69,7 +69,7 @@ namespace BrabeTra.View
         System.Windows.Threading.DispatcherTimer Timer;
         System.Windows.Forms.NotifyIcon NotIco;
         System.Text.RegularExpressions.Regex _regex;
-        BackgroundWorker worker2, worker3, worker4;
+        BackgroundWorker worker_timer, worker_start, worker_user;
         int countdown = 0, copy_timer = 0, Disconnect_coundown = 100, Diff_NewAdv = 0;
         int new_adv = -1, new_adv2 = -1, rep_person = -1, rep_email = -1;
         bool timer_zero = false, user_check = false, show_update = false, setting_changed = false, noti_clicked = false;

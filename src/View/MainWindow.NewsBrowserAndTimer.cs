@@ -622,17 +622,17 @@ namespace BrabeTra.View
                                 // -1 marks that no count of new ads has arrived yet.
                                 new_adv = -1;
 
-                                if (worker2 != null && worker2.IsBusy == true)
+                                if (worker_timer != null && worker_timer.IsBusy == true)
                                 {
-                                    worker2.CancelAsync();
-                                    worker2.Dispose();
+                                    worker_timer.CancelAsync();
+                                    worker_timer.Dispose();
                                 }
 
-                                worker2 = new BackgroundWorker();
-                                worker2.WorkerSupportsCancellation = true;
-                                worker2.DoWork += Worker_DoWork_Timer;
-                                worker2.RunWorkerCompleted += Worker_RunWorkerCompleted_Timer;
-                                worker2.RunWorkerAsync();
+                                worker_timer = new BackgroundWorker();
+                                worker_timer.WorkerSupportsCancellation = true;
+                                worker_timer.DoWork += Worker_DoWork_Timer;
+                                worker_timer.RunWorkerCompleted += Worker_RunWorkerCompleted_Timer;
+                                worker_timer.RunWorkerAsync();
                             }
                             else if (countdown > 0) countdown--;
 

@@ -101,17 +101,17 @@ namespace BrabeTra.View {
                     loadPerson();
                     // The worker also runs with no stored email. It then fetches only the settings,
                     // and its completion handler switches to tab 5 so a new user can fill the profile.
-                    // The grids are hidden and the waiting icons shown while worker3 runs.
-                    // Worker3_RunWorkerCompleted_Start reverses this.
+                    // The grids are hidden and the waiting icons shown while worker_start runs.
+                    // Worker_RunWorkerCompleted_Start reverses this.
                     Dgv_Imp.Visibility = Visibility.Hidden;
                     Dgv_Rel.Visibility = Visibility.Hidden;
                     Icon_rel.Visibility = Visibility.Visible;
                     Icon_imp.Visibility = Visibility.Visible;
-                    worker3 = new BackgroundWorker();
-                    worker3.WorkerSupportsCancellation = true;
-                    worker3.DoWork += new DoWorkEventHandler(Worker3_DoWork_Start);
-                    worker3.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker3_RunWorkerCompleted_Start);
-                    worker3.RunWorkerAsync();
+                    worker_start = new BackgroundWorker();
+                    worker_start.WorkerSupportsCancellation = true;
+                    worker_start.DoWork += new DoWorkEventHandler(Worker_DoWork_Start);
+                    worker_start.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker_RunWorkerCompleted_Start);
+                    worker_start.RunWorkerAsync();
                     if (Params.email != "") {
                         Pnl_Main.IsEnabled = true;
                     }
@@ -151,7 +151,7 @@ namespace BrabeTra.View {
         /// Runs on a worker thread, so it only assigns fields and touches no controls. Any failure
         /// clears Params.connect, and the completion handler reads that as a disconnect.
         /// </summary>
-        private void Worker3_DoWork_Start(object sender, DoWorkEventArgs e) {
+        private void Worker_DoWork_Start(object sender, DoWorkEventArgs e) {
             try {
                 set = rep.setting().ToList();
                 if (Params.email != "") {
@@ -177,7 +177,7 @@ namespace BrabeTra.View {
         /// and 5 are the intro lines, and 6 is the name. The list needs at least 7 rows or indexing
         /// throws.
         /// </summary>
-        private void Worker3_RunWorkerCompleted_Start(object sender, RunWorkerCompletedEventArgs e) {
+        private void Worker_RunWorkerCompleted_Start(object sender, RunWorkerCompletedEventArgs e) {
             Dispatcher.BeginInvoke(new Action(() => {
                 if (set == null || !Params.connect) {
                     Show_DisConnect();
@@ -223,7 +223,7 @@ namespace BrabeTra.View {
             Icon_imp.Visibility = Visibility.Hidden;
             Dgv_Imp.Visibility = Visibility.Visible;
             Dgv_Rel.Visibility = Visibility.Visible;
-            worker3.Dispose();
+            worker_start.Dispose();
         }
         /// <summary>
         /// Each case highlights its menu canvas, enables its own panel through Disable_Panels, and

@@ -21,7 +21,7 @@ namespace BrabeTra.View
     /// </summary>
     public partial class SearchFieldsWindow : Window
     {
-        private string ti = "", m = "normal", searchtxt = "", city = "", where_is = "";
+        private string ti = "", mode = "normal", searchtxt = "", city = "", where_is = "";
         Window win;
         repository rep = new repository();
         Functions fun = new Functions();
@@ -37,7 +37,7 @@ namespace BrabeTra.View
         {
             this.InitializeComponent();
             this.ti = title;
-            this.m = mode;
+            this.mode = mode;
             this.win = w;
             where_is = place;
         }
@@ -75,16 +75,16 @@ namespace BrabeTra.View
                 // "normal" mode with where_is "other" uses the profile values, and with any other
                 // place uses the settings (_set) values. Any other mode uses the single one-off
                 // search value, whose chip is created with the last argument true.
-                if (m == "normal" && Params.city != "" && Params.city != "انتخاب نشده" && where_is == "other")
+                if (mode == "normal" && Params.city != "" && Params.city != "انتخاب نشده" && where_is == "other")
                     new Selected(this.Pnl_Selected, Params.city, ti, false);
-                else if (m == "normal" && Params.city_set != "" && Params.city_set != "انتخاب نشده" && where_is != "other")
+                else if (mode == "normal" && Params.city_set != "" && Params.city_set != "انتخاب نشده" && where_is != "other")
                     new Selected(this.Pnl_Selected, Params.city_set, ti, false);
                 else if (Params.city_search != "")
                     new Selected(this.Pnl_Selected, Params.city_search, ti, true);
             }
             else if (ti == "انتخاب شغل")
             {
-                if (m == "normal" && where_is == "other")
+                if (mode == "normal" && where_is == "other")
                 {
                     if (Params.jobs != null)
                         for (int i = 0; i < Params.jobs.Count(); i++)
@@ -95,7 +95,7 @@ namespace BrabeTra.View
                                 new Selected(this.Pnl_Selected, Params.jobs[i], ti, false);
                         }
                 }
-                else if (m == "normal" && where_is != "other")
+                else if (mode == "normal" && where_is != "other")
                 {
                     if (Params.jobs_set != null)
                         for (int i = 0; i < Params.jobs_set.Count(); i++)
@@ -109,7 +109,7 @@ namespace BrabeTra.View
             }
             else if (ti == "انتخاب رشته تحصیلی")
             {
-                if (m == "normal" && where_is == "other")
+                if (mode == "normal" && where_is == "other")
                 {
                     if (Params.majors != null)
                         for (int i = 0; i < Params.majors.Count(); i++)
@@ -118,7 +118,7 @@ namespace BrabeTra.View
                                 new Selected(this.Pnl_Selected, Params.majors[i], ti, false);
                         }
                 }
-                else if (m == "normal" && where_is != "other")
+                else if (mode == "normal" && where_is != "other")
                 {
                     if (Params.majors_set != null)
                         for (int i = 0; i < Params.majors_set.Count(); i++)
@@ -156,7 +156,7 @@ namespace BrabeTra.View
                 {
                     string[] selected;
                     selected = Get_Selected();
-                    if (m == "normal")
+                    if (mode == "normal")
                     {
                         // In "normal" mode at least one province is required. Only the first chip
                         // is kept.
@@ -204,7 +204,7 @@ namespace BrabeTra.View
                 {
                     string[] selected;
                     selected = Get_Selected();
-                    if (m == "normal")
+                    if (mode == "normal")
                     {
                         if (selected.Count() != 0)
                         {
@@ -298,7 +298,7 @@ namespace BrabeTra.View
                 {
                     string[] selected;
                     selected = Get_Selected();
-                    if (m == "normal")
+                    if (mode == "normal")
                     {
                         if (selected.Count() != 0)
                         {
@@ -454,7 +454,7 @@ namespace BrabeTra.View
                 // In any other mode the click stores the single value and code at once and closes.
                 if (ti != "استان ها" && ti != "تخصص ها")
                 {
-                    if (m == "normal")
+                    if (mode == "normal")
                     {
                         new Selected(this.Pnl_Selected, title, ti, false);
                         Txt_Search.Focus();
@@ -601,12 +601,12 @@ namespace BrabeTra.View
 
                     // The profile province is refreshed only when Params.email is set and where_is
                     // is "other". The settings province is refreshed regardless of email.
-                    if (m == "normal" && ti == "انتخاب استان" && Params.email != "" && where_is == "other")
+                    if (mode == "normal" && ti == "انتخاب استان" && Params.email != "" && where_is == "other")
                     {
                         city = Params.city;
                         rep.Edit_Fields_City();
                     }
-                    else if (m == "normal" && ti == "انتخاب استان" && where_is != "other")
+                    else if (mode == "normal" && ti == "انتخاب استان" && where_is != "other")
                     {
                         city = Params.city_set;
                         rep.Edit_Fields_City_Set();
@@ -618,12 +618,12 @@ namespace BrabeTra.View
                     // The edit calls run only for the picker.
                     jobs_list = rep.all_jobs2(searchtxt);
 
-                    if (m == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
+                    if (mode == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
                     {
                         jfield = Params.jobs.ToList();
                         rep.Edit_Fields_Jobs();
                     }
-                    else if (m == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
+                    else if (mode == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
                     {
                         jfield = Params.jobs_set.ToList();
                         rep.Edit_Fields_Jobs_Set();
@@ -635,12 +635,12 @@ namespace BrabeTra.View
 
                     // The profile majors refresh also requires Params.email to be set. The
                     // settings refresh does not.
-                    if (m == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
+                    if (mode == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
                     {
                         mfield = Params.majors.ToList();
                         rep.Edit_Fields_Majors();
                     }
-                    else if (m == "normal" && Params.majors_set != null && where_is != "other")
+                    else if (mode == "normal" && Params.majors_set != null && where_is != "other")
                     {
                         mfield = Params.majors_set.ToList();
                         rep.Edit_Fields_Majors_Set();
@@ -678,7 +678,7 @@ namespace BrabeTra.View
                             // the worker. If it no longer matches the value captured before that
                             // call, it is restored from the city2 snapshot taken on load and the
                             // chip is redrawn.
-                            if (m == "normal" && ti == "انتخاب استان" && Params.email != "" && where_is == "other" && Params.city != city)
+                            if (mode == "normal" && ti == "انتخاب استان" && Params.email != "" && where_is == "other" && Params.city != city)
                             {
                                 Params.city = Params.city2;
                                 this.Pnl_Selected.Children.Clear();
@@ -688,7 +688,7 @@ namespace BrabeTra.View
                             // In settings, the chip is only redrawn to match city_set when it
                             // differs from the value captured before the edit call. city_set is
                             // not restored here.
-                            if (m == "normal" && ti == "انتخاب استان" && where_is != "other" && Params.city_set != city)
+                            if (mode == "normal" && ti == "انتخاب استان" && where_is != "other" && Params.city_set != city)
                             {
                                 this.Pnl_Selected.Children.Clear();
                                 new Selected(this.Pnl_Selected, Params.city_set, ti, false);
@@ -706,7 +706,7 @@ namespace BrabeTra.View
                                 return;
                             }
 
-                            if (m == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
+                            if (mode == "normal" && ti == "انتخاب شغل" && Params.email != "" && Params.jobs != null && where_is == "other")
                             {
                                 bool isChanged = false;
                                 // jfield is the job list captured before Edit_Fields_Jobs ran. A
@@ -737,7 +737,7 @@ namespace BrabeTra.View
                                     }
                                 }
                             }
-                            else if (m == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
+                            else if (mode == "normal" && ti == "انتخاب شغل" && Params.jobs_set != null && where_is != "other")
                             {
                                 bool isChanged = false;
                                 if (Params.jobs_set.Count() == jfield.Count)
@@ -778,7 +778,7 @@ namespace BrabeTra.View
                                 return;
                             }
 
-                            if (m == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
+                            if (mode == "normal" && Params.email != "" && Params.majors != null && where_is == "other")
                             {
                                 bool isChanged = false;
                                 // This uses the same staleness check as for jobs, with mfield
@@ -808,7 +808,7 @@ namespace BrabeTra.View
                                     }
                                 }
                             }
-                            else if (m == "normal" && Params.majors_set != null && where_is != "other")
+                            else if (mode == "normal" && Params.majors_set != null && where_is != "other")
                             {
                                 bool isChanged = false;
                                 if (Params.majors_set.Count() == mfield.Count)
